@@ -1,0 +1,14 @@
+using System;
+
+namespace NoScriptAPI {
+  /// <summary>
+  /// Journal entry levels.
+  /// </summary>
+  public enum NSJournalLogType {
+    Log,
+    Info,
+    Warning,
+    Error,
+    Exception
+  }
+}

@@ -1,0 +1,11 @@
+namespace UIEdit
+{
+    /// <summary>
+    /// Implicit values 0 and 1; reordering the members renumbers them.
+    /// </summary>
+    public enum BuildTarget
+    {
+        Windows,
+        XBox,
+    };
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Windows.Forms;
+
+namespace UIEdit
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            // Must run before any window is created, otherwise WinForms throws
+            // InvalidOperationException.
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new MainFrame());
+        }
+    }
+}
