@@ -382,7 +382,7 @@ namespace NoScriptAPI
         {
 			// A plug-in is loaded only for library-bound functions with a runtime path; otherwise
 			// this returns whatever is already cached.
-			if(!String.IsNullOrEmpty(this.RuntimeLib) && this.RuntimeBindingType==NSFunctionRuntimeBindingType.LibraryBinding)
+			if(!String.IsNullOrEmpty(this.RuntimeLib) && this.RuntimeBindingType==NSFunctionRuntimeBindingType.DotNet)
 			{
 				m_RunTimeCB = this.LoadLib<NSIRuntimeFunction>(this.RuntimeLib);
 			}
