@@ -28,7 +28,7 @@ namespace AssetsBuilder
                 m_Path.Create();
 
                 // copy solution file
-                string lPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+                string lPath = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
                 lPath += "\\tpl\\xna40\\";
                 File.Copy(lPath + "xna40.sln", m_Path.FullName + "\\xna40.sln", true);
                 File.Copy(lPath + "xna40.csproj", m_Path.FullName + "\\xna40.csproj", true);
@@ -105,7 +105,7 @@ namespace AssetsBuilder
                 lMSBuildProc.StartInfo.CreateNoWindow = true;
 
                 lMSBuildProc.StartInfo.Arguments =
-                    "\"" + m_Path.FullName + "\\XNA40.sln\" /p:Configuration=Release";
+                    "\"" + m_Path.FullName + "\\xna40.sln\" /p:Configuration=Release";
                 lMSBuildProc.StartInfo.FileName = MSInfos.GetMSBuildPath("4.0"); ;
 
                 lMSBuildProc.Start();

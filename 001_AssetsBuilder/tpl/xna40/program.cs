@@ -1,0 +1,9 @@
+namespace xna40
+{
+    static class Program
+    {
+        static void Main(string[] args)
+        {
+        }
+    }
+}
