@@ -155,9 +155,20 @@ namespace UIEdit
             OnSetTexture(null, null);
         }
 
+        /// <summary>
+        /// Replaces the pane's items by the layout's; a later child is in front of the earlier ones.
+        /// </summary>
         internal void FromDesr(SceneLayout p_Descr)
         {
+            Controls.Clear();
 
+            foreach (ItemInfo info in p_Descr.Root.Children)
+            {
+                UIItem item = new UIItem();
+                item.SetInfo(info);
+                Controls.Add(item);
+                Controls.SetChildIndex(item, 0);
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -5,8 +5,8 @@ using System.ComponentModel;
 namespace UIEdit
 {
     /// <summary>
-    /// Shown in a property grid. Every getter returns a constant and the setters keep nothing, so
-    /// edits made there do not stick.
+    /// Shown in a property grid for the pane itself: its size and colour are read from and written
+    /// to the owner.
     /// </summary>
     public class ScreenInfo 
     {
@@ -15,28 +15,29 @@ namespace UIEdit
         [Category("Visual Layout"), DescriptionAttribute("Width")]
         public int Width
         {
-            get { return 0; }
+            get { return m_Owner.Width; }
 
-            set { }
+            set { m_Owner.Width = value; }
         }
 
         [Category("Visual Layout"), DescriptionAttribute("Height")]
         public int Height
         {
-            get { return 0; }
+            get { return m_Owner.Height; }
 
-            set { }
+            set { m_Owner.Height = value; }
         }
 
         [Category("Visual Layout"), DescriptionAttribute("Background color")]
         public Color BGColor
         {
             get { 
-                return Color.Black; 
+                return m_Owner.BackColor; 
             }
 
             set
             {
+                m_Owner.BackColor = value;
             }
         }
 
