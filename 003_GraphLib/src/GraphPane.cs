@@ -392,7 +392,7 @@ namespace GraphLib
         {
             // Straight connections need no control point update; other styles are refreshed after
             // every drag step.
-            if(m_GfxProperties.ConnectionStyle != AConnectionRenderer.RenderStyle.Straight)
+            if(m_GfxProperties.ConnectionStyle != ConnectionStyle.Direct)
             {
                 foreach(PinConnection PC in m_Graph.Connections)
                     PC.UpdateControlPoints();

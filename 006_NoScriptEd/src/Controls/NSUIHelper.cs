@@ -62,8 +62,8 @@ namespace NoScriptEd.Controls
                     // An input with an empty InitValue adds nothing to the subtitle.
                     if (lParam.IsInputParam() && lParam.InitValue != "")
                     {
-                        if (lParam.InitType == NSVariableInitType.Fixed ||
-                            lParam.InitType == NSVariableInitType.Default)
+                        if (lParam.InitType == NSVariableInitType.Const ||
+                            lParam.InitType == NSVariableInitType.Undef)
                         {
                             switch (lParam.EditType)
                             {

@@ -29,7 +29,7 @@ namespace NoScriptEd.Controls {
             this.createASubscriptFromTheSelectedFunctionsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.addACommentToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.editSubscriptToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.m_TooltipCtl = new NoScriptEd.Controls.ScriptEditorTooltip();
+            this.m_TooltipCtl = new GraphLib.Controls.GraphPaneTooltip();
             this.m_GraphControl = new GraphLib.GraphControl();
             this.m_ContextMenu.SuspendLayout();
             this.SuspendLayout();
@@ -49,6 +49,7 @@ namespace NoScriptEd.Controls {
             this.removeSelectionToolStripMenuItem.Name = "removeSelectionToolStripMenuItem";
             this.removeSelectionToolStripMenuItem.Size = new System.Drawing.Size(316, 22);
             this.removeSelectionToolStripMenuItem.Text = "&Remove Selection";
+            this.removeSelectionToolStripMenuItem.Click += new System.EventHandler(this.OnRemoveSelection);
             // 
             // createASubscriptFromTheSelectedFunctionsToolStripMenuItem
             // 
@@ -85,7 +86,7 @@ namespace NoScriptEd.Controls {
             this.m_GraphControl.AllowDrop = true;
             this.m_GraphControl.AutoScroll = true;
             this.m_GraphControl.BackColor = System.Drawing.Color.White;
-            this.m_GraphControl.ConnectionStyle = GraphLib.ConnectionStyle.AxisSquare;
+            this.m_GraphControl.ConnectionStyle = GraphLib.ConnectionStyle.Rect;
             this.m_GraphControl.ContextMenuStrip = this.m_ContextMenu;
             this.m_GraphControl.Dock = System.Windows.Forms.DockStyle.Fill;
             this.m_GraphControl.Location = new System.Drawing.Point(0, 0);
@@ -122,6 +123,6 @@ namespace NoScriptEd.Controls {
         private System.Windows.Forms.ToolStripMenuItem createASubscriptFromTheSelectedFunctionsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem addACommentToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem editSubscriptToolStripMenuItem;
-        private ScriptEditorTooltip m_TooltipCtl;
+        private GraphLib.Controls.GraphPaneTooltip m_TooltipCtl;
     }
 }

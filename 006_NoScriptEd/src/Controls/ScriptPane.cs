@@ -316,7 +316,7 @@ namespace NoScriptEd.Controls {
                                 NSFunctionParam s_Param = s_Call.GetParamFromName(s_Shortcuts[0].Param);
                                 if (null != s_Param) {
                                     s_Param.InitValue   = s_Files[0];
-                                    s_Param.InitType    = NSVariableInitType.File;
+                                    s_Param.InitType    = NSVariableInitType.Const;
                                     NSUIHelper.UpdateGraphNodeUIFromAction(s_NewNode);
                                 }
                                 else {
@@ -350,6 +350,8 @@ namespace NoScriptEd.Controls {
         private void OnCreateSubscriptFromSelection(object sender, EventArgs e) {
             NewSubscriptDlg dlg = new NewSubscriptDlg();
             if (DialogResult.OK == dlg.ShowDialog()) {
+                // The selection and its wires are read from the document: it takes the canvas first.
+                MainFrame.Instance.UpdateDocFromUI();
                 NSScript    s_NewSubscript  = new NSScript(TargetDoc.Script);
                 s_NewSubscript.Name         = dlg.FunctionName;
 
@@ -482,7 +484,12 @@ namespace NoScriptEd.Controls {
         }
 
         private void OnAddComment(object sender, EventArgs e) {
+            OnDoubleClick(sender, new GraphEventArgs());
+        }
 
+        private void OnRemoveSelection(object sender, EventArgs e) {
+            RemoveSelectedItems();
+            m_GraphControl.Refresh();
         }
 
         private void OnEditSubscript(object sender, EventArgs e) {
@@ -492,7 +499,7 @@ namespace NoScriptEd.Controls {
                 return;
             }
             NSFunctionCall s_Function   = m_GraphControl.SelectedNode.Tag as NSFunctionCall;
-            if ((null != s_Function) && (NSFunctionRuntimeBindingType.Subscript == s_Function.GetPrototype().RuntimeBindingType)) {
+            if ((null != s_Function) && (NSFunctionRuntimeBindingType.NoScript == s_Function.GetPrototype().RuntimeBindingType)) {
                 if (TargetDoc.Script.Subscripts.ContainsKey(s_Function.Name)) {
                     NSScript    s_Script    = TargetDoc.Script.Subscripts[s_Function.Name];
                     MainFrame.Instance.OpenDoc(s_Script);

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GraphLib;
+using NoScriptAPI;
+using NoScriptEd;
+using NoScriptEd.Controls;
+using Xunit;
+
+namespace Tools.Tests
+{
+	public class NoScriptEdTests
+	{
+		static T Find<T>(Control p_Parent) where T : Control
+		{
+			foreach (Control l_Child in p_Parent.Controls)
+			{
+				T l_Found = l_Child as T ?? Find<T>(l_Child);
+				if (l_Found != null)
+					return l_Found;
+			}
+			return null;
+		}
+
+		static GraphNode Node(GraphControl p_Graph, string p_Name)
+		{
+			return p_Graph.Nodes.First(n => n.Caption == p_Name);
+		}
+
+		/// <summary>A rubber band drawn with the mouse over the canvas, from p_From to p_To.</summary>
+		static void SelectRect(GraphControl p_Graph, System.Drawing.Point p_From, System.Drawing.Point p_To)
+		{
+			Control l_Pane = p_Graph.Controls[0];
+			foreach (var l_Step in new[] { Tuple.Create("OnMouseDown", p_From), Tuple.Create("OnMouseMove", p_To), Tuple.Create("OnMouseUp", p_To) })
+				typeof(Control).GetMethod(l_Step.Item1, BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(l_Pane, new object[] { new MouseEventArgs(MouseButtons.Left, 1, l_Step.Item2.X, l_Step.Item2.Y, 0) });
+		}
+
+		/// <summary>Answers the next modal dialog of type T with its OK button, after p_Fill.</summary>
+		static void AnswerDialog<T>(Action<T> p_Fill) where T : Form
+		{
+			Timer l_Timer = new Timer { Interval = 50 };
+			l_Timer.Tick += (s, e) =>
+			{
+				T l_Dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (l_Dlg != null && l_Dlg.Visible)
+				{
+					l_Timer.Stop();
+					p_Fill(l_Dlg);
+					l_Dlg.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+				}
+			};
+			l_Timer.Start();
+		}
+
+		[Fact]
+		public void NewScriptConnectedSavedReopenedAndRun()
+		{
+			string l_Dir = Suite.NewDir();
+			string l_Path = Path.Combine(l_Dir, "a.nscript");
+			using (MainFrame l_Frame = new MainFrame())
+			{
+				ScriptPane l_Pane = Find<ScriptPane>(l_Frame);
+				GraphControl l_Graph = Find<GraphControl>(l_Pane);
+				Assert.Equal(new[] { "BEGIN_PROGRAM", "END_PROGRAM" }, l_Graph.Nodes.Select(n => n.Caption).OrderBy(c => c));
+				Assert.Contains("Begin program", Find<ActionsPane>(l_Frame).Controls.OfType<TreeView>().Single().Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+				Assert.NotNull(l_Graph.ConnectPins(Node(l_Graph, "BEGIN_PROGRAM").GetPin("out"), Node(l_Graph, "END_PROGRAM").GetPin("in")));
+				Node(l_Graph, "END_PROGRAM").Left = 420;
+				l_Frame.UpdateDocFromUI();
+				Assert.True(l_Pane.TargetDoc.Save(l_Path));
+
+				NSScriptDocument l_Opened = new NSScriptDocument();
+				Assert.True(l_Opened.Load(l_Path));
+				l_Pane.ToUI(l_Opened);
+				Assert.Equal(420, Node(l_Graph, "END_PROGRAM").Left);
+				Assert.Equal("in", Node(l_Graph, "BEGIN_PROGRAM").GetPin("out").GetConnectedPin().ID);
+			}
+			string l_Output;
+			Assert.Equal(0, Suite.Run(l_Dir, "NSRun.exe", "a.nscript", out l_Output));
+			Assert.True(File.Exists(Path.Combine(l_Dir, "log.html")), l_Output);
+		}
+
+		[Fact]
+		public void ParameterDialogEditsTheJournalAndCommentsAreAdded()
+		{
+			using (MainFrame l_Frame = new MainFrame())
+			{
+				ScriptPane l_Pane = Find<ScriptPane>(l_Frame);
+				GraphControl l_Graph = Find<GraphControl>(l_Pane);
+				GraphEventArgs l_Args = new GraphEventArgs();
+				l_Args.Items.Add(Node(l_Graph, "END_PROGRAM"));
+				AnswerDialog<NoScriptEd.Plugins.DefaultFunctionParamEditDlg>(d =>
+					Find<DataGridView>(d).Rows[0].Cells["ParamValue"].Value = "run.html");
+				l_Graph.GetType().GetMethod("InvokeNodeDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(l_Graph, new object[] { l_Args });
+				Assert.Equal("run.html", Node(l_Graph, "END_PROGRAM").Subtitle);
+
+				AnswerDialog<NoScriptEd.Dialogs.CommentEditDlg>(d => Find<TextBox>(d).Text = "note");
+				l_Graph.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Add a comment").PerformClick();
+				GraphNode l_Comment = Node(l_Graph, "Comment");
+				Assert.Equal("note", l_Comment.Subtitle);
+				Assert.True(l_Comment.Width > 0 && l_Comment.Height > 0);
+				Assert.Contains(l_Pane.TargetDoc.Script.Comments, c => c.Comment == "note");
+			}
+		}
+
+		[Fact]
+		public void EditCommandsActOnTheSelection()
+		{
+			using (MainFrame l_Frame = new MainFrame())
+			{
+				ScriptPane l_Pane = Find<ScriptPane>(l_Frame);
+				GraphControl l_Graph = Find<GraphControl>(l_Pane);
+				Node(l_Graph, "END_PROGRAM").Left = 350;
+				SelectRect(l_Graph, new System.Drawing.Point(5, 5), new System.Drawing.Point(700, 700));
+				Assert.Equal(2, l_Graph.SelectedNodes.Count);
+
+				l_Pane.AlignSelection(NSBoxAlign.Left);
+				Assert.Single(l_Graph.Nodes.Select(n => n.Left).Distinct());
+
+				l_Pane.CopySelectedItems();
+				l_Pane.PasteSelectedItems();
+				Assert.Equal(4, l_Graph.Nodes.Count);
+
+				l_Graph.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "&Remove Selection").PerformClick();
+				Assert.Equal(2, l_Graph.Nodes.Count);
+
+				SelectRect(l_Graph, new System.Drawing.Point(5, 5), new System.Drawing.Point(700, 700));
+				l_Pane.CutSelectedItems();
+				Assert.Empty(l_Graph.Nodes);
+			}
+		}
+
+		[Fact]
+		public void SelectionBecomesASubscriptThatStillRuns()
+		{
+			string l_Dir = DirWithLibrary();
+			using (MainFrame l_Frame = new MainFrame())
+			{
+				ScriptPane l_Pane = Find<ScriptPane>(l_Frame);
+				GraphControl l_Graph = Find<GraphControl>(l_Pane);
+				Assert.True(l_Pane.TargetDoc.Script.AddReference("mylib", l_Dir));
+				GraphNode l_Open = l_Pane.InstanciateAction(l_Pane.TargetDoc.Script.References[1].GetFunctionDefinition("OPEN_DATA"));
+				l_Open.Left = 300;
+				l_Open.Top = 300;
+				l_Graph.ConnectPins(Node(l_Graph, "BEGIN_PROGRAM").GetPin("out"), l_Open.GetPin("in"));
+				l_Graph.ConnectPins(l_Open.GetPin("out"), Node(l_Graph, "END_PROGRAM").GetPin("in"));
+				SelectRect(l_Graph, new System.Drawing.Point(l_Open.Left - 5, l_Open.Top - 5), new System.Drawing.Point(l_Open.Right + 5, l_Open.Bottom + 5));
+
+				AnswerDialog<NoScriptEd.Dialogs.NewSubscriptDlg>(d => Find<TextBox>(d).Text = "opener");
+				l_Graph.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text.StartsWith("Create a subscript")).PerformClick();
+
+				Assert.Contains(l_Graph.Nodes, n => n.Caption == "opener");
+				Assert.DoesNotContain(l_Graph.Nodes, n => n.Caption == "OPEN_DATA");
+				TreeView l_Project = l_Frame.Controls.OfType<SplitContainer>().Single().Panel1.Controls.OfType<SplitContainer>().Single().Panel2.Controls.OfType<TreeView>().Single();
+				Assert.Equal("opener", l_Project.Nodes[0].Nodes[0].Text);
+
+				NSScriptDocument l_Main = l_Pane.TargetDoc;
+				GraphNode l_Call = Node(l_Graph, "opener");
+				SelectRect(l_Graph, new System.Drawing.Point(l_Call.Left - 5, l_Call.Top - 5), new System.Drawing.Point(l_Call.Right + 5, l_Call.Bottom + 5));
+				l_Graph.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Edit Subscript").PerformClick();
+				Assert.Contains(l_Graph.Nodes, n => n.Caption == "OPEN_DATA");
+
+				l_Frame.UpdateDocFromUI();
+				Assert.True(l_Main.Save(Path.Combine(l_Dir, "s.nscript")));
+			}
+			string l_Output;
+			Assert.Equal(0, Suite.Run(l_Dir, "NSRun.exe", "s.nscript", out l_Output));
+			string l_Html = File.ReadAllText(Path.Combine(l_Dir, "log.html"));
+			Assert.Contains("<h1>s</h1>", l_Html);
+			Assert.DoesNotContain("Disconnected", l_Html);
+		}
+
+		/// <summary>A library of the test's own: OPEN_DATA, the shortcut for .csv files.</summary>
+		static string DirWithLibrary()
+		{
+			string l_Dir = Suite.NewDir();
+			File.WriteAllText(Path.Combine(l_Dir, "mylib.nslib"), "<nslib title='Mine'><container title='Files'>"
+				+ "<function name='OPEN_DATA'><parameters><param name='file' edittype='Path'/></parameters><flow><input/><output/></flow></function>"
+				+ "</container><filedrop_shortcuts><shortcut extension='.csv' function='OPEN_DATA' param='file'/></filedrop_shortcuts></nslib>");
+			return l_Dir;
+		}
+
+		[Fact]
+		public void DroppedFileCreatesTheLibrarysShortcutCall()
+		{
+			string l_Dir = DirWithLibrary();
+			using (MainFrame l_Frame = new MainFrame())
+			{
+				ScriptPane l_Pane = Find<ScriptPane>(l_Frame);
+				GraphControl l_Graph = Find<GraphControl>(l_Pane);
+				Assert.True(l_Pane.TargetDoc.Script.AddReference("mylib", l_Dir));
+				DataObject l_Data = new DataObject(DataFormats.FileDrop, new[] { Path.Combine(l_Dir, "in.csv") });
+				typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(l_Graph, new object[] { new DragEventArgs(l_Data, 0, 100, 100, DragDropEffects.Move, DragDropEffects.Move) });
+				Assert.Equal("in.csv", Node(l_Graph, "OPEN_DATA").Subtitle);
+			}
+		}
+	}
+}
