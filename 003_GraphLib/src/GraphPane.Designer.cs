@@ -33,7 +33,7 @@ namespace GraphLib
         {
             get
             {
-                return m_SelectedObjects.Last() as GraphNode;
+                return m_SelectedObjects.LastOrDefault() as GraphNode;
             }
         }
           
