@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,19 +11,10 @@ using Xunit;
 
 namespace Tools.Tests
 {
+	using static Forms;
+
 	public class NoScriptEdTests
 	{
-		static T Find<T>(Control p_Parent) where T : Control
-		{
-			foreach (Control l_Child in p_Parent.Controls)
-			{
-				T l_Found = l_Child as T ?? Find<T>(l_Child);
-				if (l_Found != null)
-					return l_Found;
-			}
-			return null;
-		}
-
 		static GraphNode Node(GraphControl p_Graph, string p_Name)
 		{
 			return p_Graph.Nodes.First(n => n.Caption == p_Name);
@@ -34,26 +24,9 @@ namespace Tools.Tests
 		static void SelectRect(GraphControl p_Graph, System.Drawing.Point p_From, System.Drawing.Point p_To)
 		{
 			Control l_Pane = p_Graph.Controls[0];
-			foreach (var l_Step in new[] { Tuple.Create("OnMouseDown", p_From), Tuple.Create("OnMouseMove", p_To), Tuple.Create("OnMouseUp", p_To) })
-				typeof(Control).GetMethod(l_Step.Item1, BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(l_Pane, new object[] { new MouseEventArgs(MouseButtons.Left, 1, l_Step.Item2.X, l_Step.Item2.Y, 0) });
-		}
-
-		/// <summary>Answers the next modal dialog of type T with its OK button, after p_Fill.</summary>
-		static void AnswerDialog<T>(Action<T> p_Fill) where T : Form
-		{
-			Timer l_Timer = new Timer { Interval = 50 };
-			l_Timer.Tick += (s, e) =>
-			{
-				T l_Dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
-				if (l_Dlg != null && l_Dlg.Visible)
-				{
-					l_Timer.Stop();
-					p_Fill(l_Dlg);
-					l_Dlg.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
-				}
-			};
-			l_Timer.Start();
+			Mouse(l_Pane, "OnMouseDown", MouseButtons.Left, p_From.X, p_From.Y);
+			Mouse(l_Pane, "OnMouseMove", MouseButtons.Left, p_To.X, p_To.Y);
+			Mouse(l_Pane, "OnMouseUp", MouseButtons.Left, p_To.X, p_To.Y);
 		}
 
 		[Fact]
@@ -115,6 +88,8 @@ namespace Tools.Tests
 				ScriptPane l_Pane = Find<ScriptPane>(l_Frame);
 				GraphControl l_Graph = Find<GraphControl>(l_Pane);
 				Node(l_Graph, "END_PROGRAM").Left = 350;
+				l_Pane.AlignSelection(NSBoxAlign.Left);
+				Assert.Equal(350, Node(l_Graph, "END_PROGRAM").Left);
 				SelectRect(l_Graph, new System.Drawing.Point(5, 5), new System.Drawing.Point(700, 700));
 				Assert.Equal(2, l_Graph.SelectedNodes.Count);
 

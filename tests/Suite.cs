@@ -28,7 +28,7 @@ namespace Tools.Tests
 			return l_Dir;
 		}
 
-		/// <summary>Runs bin/p_Exe under Mono in p_Dir; returns the exit code, the output in p_Output.</summary>
+		/// <summary>Runs p_Exe (in bin/ unless its path is rooted) under Mono in p_Dir; returns the exit code, the output in p_Output.</summary>
 		public static int Run(string p_Dir, string p_Exe, string p_Args, out string p_Output, string p_Input = null)
 		{
 			ProcessStartInfo l_Info = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, p_Exe) + "\" " + p_Args);

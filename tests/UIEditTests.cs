@@ -1,13 +1,14 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using UIEdit;
 using Xunit;
 
 namespace Tools.Tests
 {
+	using static Forms;
+
 	public class UIEditTests
 	{
 		static MainPane PaneOf(MainFrame p_Frame)
@@ -15,18 +16,10 @@ namespace Tools.Tests
 			return p_Frame.Controls.OfType<MainPane>().Single();
 		}
 
-		/// <summary>What a press of the mouse button on the control does.</summary>
-		static void Press(Control p_Control, int p_X, int p_Y)
-		{
-			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(p_Control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p_X, p_Y, 0) });
-		}
-
 		static void AddItemAt(MainFrame p_Frame, int p_X, int p_Y)
 		{
-			ToolStripMenuItem l_Menu = (ToolStripMenuItem)p_Frame.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "&Item");
-			l_Menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "&Add item").PerformClick();
-			Press(PaneOf(p_Frame), p_X, p_Y);
+			ClickMenu(p_Frame, "&Item", "&Add item");
+			Mouse(PaneOf(p_Frame), "OnMouseDown", MouseButtons.Left, p_X, p_Y);
 		}
 
 		[Fact]
@@ -48,7 +41,7 @@ namespace Tools.Tests
 				Assert.Contains(l_Items, i => i.m_Info.X == 205 && i.m_Info.Y == 27);
 
 				// A press on the empty pane clears the selection and shows the pane itself.
-				Press(PaneOf(l_Frame), 400, 400);
+				Mouse(PaneOf(l_Frame), "OnMouseDown", MouseButtons.Left, 400, 400);
 				Assert.DoesNotContain(l_Items, i => i.Selected);
 				ScreenInfo l_Screen = Assert.IsType<ScreenInfo>(l_Frame.m_PropertiesCtl.SelectedObject);
 				l_Screen.Width = 320;

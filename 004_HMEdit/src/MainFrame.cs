@@ -93,7 +93,13 @@ namespace HMEdit
             m_HMCtl.MouseWheel += new MouseEventHandler(MainFrame_MouseWheel);
             m_HMCtl.Focus();
 
-            GTHelper.LoadAndCheckLicense();
+            // Without a licence the editor runs as a trial: the licence box pops up now and then.
+            if (!GTHelper.LoadAndCheckLicense())
+            {
+                m_TrialTimer.Interval = new Random().Next(m_MinTrialPopup, m_MaxTrialPopup + 1) * 1000;
+                m_TrialTimer.Tick += new EventHandler(OnLicenseInfo);
+                m_TrialTimer.Start();
+            }
             m_PropertiesCtl.SelectedObject = m_PropHandler;
             m_HMCtl.Cursor = Cursors.Cross;
 

@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Tools.Tests
+{
+	/// <summary>
+	/// Drives the windows of the suite's programs in this process, as a user would.
+	/// </summary>
+	static class Forms
+	{
+		public static T Find<T>(Control p_Parent) where T : Control
+		{
+			foreach (Control l_Child in p_Parent.Controls)
+			{
+				T l_Found = l_Child as T ?? Find<T>(l_Child);
+				if (l_Found != null)
+					return l_Found;
+			}
+			return null;
+		}
+
+		/// <summary>What the mouse does on the control (OnMouseDown, OnMouseMove, OnMouseUp).</summary>
+		public static void Mouse(Control p_Control, string p_Event, MouseButtons p_Button, int p_X, int p_Y)
+		{
+			typeof(Control).GetMethod(p_Event, BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(p_Control, new object[] { new MouseEventArgs(p_Button, 1, p_X, p_Y, 0) });
+		}
+
+		public static void ClickMenu(Form p_Form, string p_Menu, string p_Item)
+		{
+			ToolStripMenuItem l_Menu = (ToolStripMenuItem)p_Form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == p_Menu);
+			l_Menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == p_Item).PerformClick();
+		}
+
+		/// <summary>Answers the next modal dialog of type T with its OK button, after p_Fill.</summary>
+		public static void AnswerDialog<T>(Action<T> p_Fill) where T : Form
+		{
+			Timer l_Timer = new Timer { Interval = 50 };
+			l_Timer.Tick += (s, e) =>
+			{
+				T l_Dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (l_Dlg != null && l_Dlg.Visible)
+				{
+					l_Timer.Stop();
+					p_Fill(l_Dlg);
+					l_Dlg.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+				}
+			};
+			l_Timer.Start();
+		}
+
+	}
+}
