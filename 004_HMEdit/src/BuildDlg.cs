@@ -72,8 +72,9 @@ namespace HMEdit
             {
                 using (Process builder = Process.Start(info))
                 {
-                    string errors = builder.StandardError.ReadToEndAsync().Result;
-                    Log(builder.StandardOutput.ReadToEnd() + errors);
+                    // Both pipes are drained at once, so a full one cannot stall the builder.
+                    System.Threading.Tasks.Task<string> errors = builder.StandardError.ReadToEndAsync();
+                    Log(builder.StandardOutput.ReadToEnd() + errors.Result);
                     builder.WaitForExit();
                 }
             }
