@@ -29,12 +29,16 @@ namespace NoScriptEd {
             m_ScriptPane.Refresh();
         }
 
+        private string MainDocName {
+            get { return m_MainDoc.Shortname == "" ? "(new script)" : m_MainDoc.Shortname; }
+        }
+
         /// <summary>
         /// Lists the main script and its subscripts.
         /// </summary>
         internal void UpdateProject() {
             m_ProjectCtl.Nodes.Clear();
-            TreeNode s_Main = m_ProjectCtl.Nodes.Add(m_MainDoc.Shortname == "" ? "(new script)" : m_MainDoc.Shortname);
+            TreeNode s_Main = m_ProjectCtl.Nodes.Add(MainDocName);
             s_Main.Tag      = m_MainDoc.Script;
             foreach (NSScript s_Subscript in m_MainDoc.Script.Subscripts.Values) {
                 s_Main.Nodes.Add(s_Subscript.Name).Tag  = s_Subscript;
@@ -54,7 +58,7 @@ namespace NoScriptEd {
             }
             m_ScriptPane.ToUI(s_Doc);
             m_ActionsPane.ToUI(p_Script);
-            Text    = "NoScriptEd - " + (m_MainDoc.Shortname == "" ? "(new script)" : m_MainDoc.Shortname)
+            Text    = "NoScriptEd - " + MainDocName
                     + (s_Doc == m_MainDoc ? "" : " / " + p_Script.Name);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace UIEdit
@@ -35,27 +36,19 @@ namespace UIEdit
         /// </summary>
         internal void TranslateSelected(Point p_Offset)
         {
-            foreach (Control ctl in m_Pane.Controls)
+            foreach (UIItem item in m_Pane.Controls.OfType<UIItem>().Where(i => i.Selected))
             {
-                UIItem item = ctl as UIItem;
-                if (item != null && item.Selected == true)
-                {
-                    item.Location += new Size(p_Offset);
-                    item.FromUI();
-                }
+                item.Location += new Size(p_Offset);
+                item.FromUI();
             }
         }
 
         internal void ClearSelection()
         {
-            foreach (Control ctl in m_Pane.Controls)
+            foreach (UIItem item in m_Pane.Controls.OfType<UIItem>().Where(i => i.Selected))
             {
-                UIItem item = ctl as UIItem;
-                if (item != null && item.Selected == true)
-                {
-                    item.Selected = false;
-                    item.Refresh();
-                }
+                item.Selected = false;
+                item.Refresh();
             }
 
             m_LastSelected = null;
@@ -152,13 +145,9 @@ namespace UIEdit
         /// </summary>
         private void Save(string p_Path)
         {
-            foreach (Control ctl in m_Pane.Controls)
+            foreach (UIItem item in m_Pane.Controls.OfType<UIItem>())
             {
-                UIItem item = ctl as UIItem;
-                if (item != null)
-                {
-                    item.FromUI();
-                }
+                item.FromUI();
             }
 
             if (m_Project.Save(p_Path) == false)
