@@ -34,8 +34,8 @@ namespace Tools.Tests
 			l_Menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == p_Item).PerformClick();
 		}
 
-		/// <summary>Answers the next modal dialog of type T with its OK button, after p_Fill.</summary>
-		public static void AnswerDialog<T>(Action<T> p_Fill) where T : Form
+		/// <summary>Answers the next modal dialog of type T with its OK (or p_Button) button, after p_Fill.</summary>
+		public static Timer AnswerDialog<T>(Action<T> p_Fill, string p_Button = "OK") where T : Form
 		{
 			Timer l_Timer = new Timer { Interval = 50 };
 			l_Timer.Tick += (s, e) =>
@@ -45,10 +45,11 @@ namespace Tools.Tests
 				{
 					l_Timer.Stop();
 					p_Fill(l_Dlg);
-					l_Dlg.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+					l_Dlg.Controls.OfType<Button>().Single(b => b.Text == p_Button).PerformClick();
 				}
 			};
 			l_Timer.Start();
+			return l_Timer;
 		}
 
 	}

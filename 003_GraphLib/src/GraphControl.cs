@@ -103,6 +103,14 @@ namespace GraphLib
             m_Pane.Clear();
         }
 
+        /// <summary>
+        /// The given nodes become the whole selection.
+        /// </summary>
+        public void SelectNodes(List<GraphNode> p_Nodes)
+        {
+            m_Pane.SelectNodes(p_Nodes);
+        }
+
         public PinConnection ConnectPins(GraphPin p_Pin1, GraphPin p_Pin2)
         {
             return m_Pane.ConnectPins(p_Pin1, p_Pin2);

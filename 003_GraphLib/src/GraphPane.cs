@@ -67,6 +67,7 @@ namespace GraphLib
 
         internal void RemoveNode(GraphNode p_Node)
         {
+            m_SelectedObjects.Remove(p_Node);
             m_Graph.RemoveNode(p_Node);
             UpdateSize();
             Refresh();
@@ -74,6 +75,7 @@ namespace GraphLib
 
         internal void RemoveConnection(PinConnection p_PC)
         {
+            m_SelectedObjects.Remove(p_PC);
             m_Graph.RemoveConnection(p_PC);
             Refresh();
         }
@@ -335,6 +337,22 @@ namespace GraphLib
                 E.Selected = false;
 
             m_SelectedObjects.Clear();
+        }
+
+        /// <summary>
+        /// The given nodes become the whole selection.
+        /// </summary>
+        internal void SelectNodes(List<GraphNode> p_Nodes)
+        {
+            ClearSelection();
+
+            foreach (GraphNode G in p_Nodes)
+            {
+                G.Selected = true;
+                m_SelectedObjects.Add(G);
+            }
+
+            Refresh();
         }
 
         private void OnMouseMove(object sender, MouseEventArgs e)

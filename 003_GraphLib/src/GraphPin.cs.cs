@@ -98,9 +98,13 @@ namespace GraphLib
         /// </summary>
         internal void Disconnect()
         {
-            // Clears only this side; the other pin keeps its reference to this one.
+            // Clears both sides, unless the other pin has since been linked elsewhere.
             if (m_ConnectedPin != null)
+            {
+                if (m_ConnectedPin.m_ConnectedPin == this)
+                    m_ConnectedPin.m_ConnectedPin = null;
                 m_ConnectedPin = null;
+            }
         }
         
         /// <summary>

@@ -355,10 +355,10 @@ namespace NoScriptAPI
                 {
                     Assembly assem = Assembly.LoadFrom(abs_path);
                     // The plug-in class is found by name: function "Wait" needs a class "NSWait"
-                    // that implements NSIRuntimeFunction. The first match is used.
+                    // that implements T. The first match is used.
                     List<Type> types = 
                         (from t in assem.GetTypes()
-                         where typeof(NSIRuntimeFunction).IsAssignableFrom(t) && (typeof(NSIRuntimeFunction) != t)
+                         where typeof(T).IsAssignableFrom(t) && (typeof(T) != t)
                          where t.Name == ("NS" + this.Name)
                          select t).ToList();
                     if (types.Count > 0)

@@ -606,10 +606,9 @@ namespace NoScriptAPI
 
 		public NSScript GetMainScript()
 		{
-			// Returns only the direct parent, so a sub-script nested two levels deep gets its own
-			// parent, not the top script.
+			// A sub-script nested at any depth gets the top script.
 			if (ParentScript != null)
-				return ParentScript;
+				return ParentScript.GetMainScript();
 			return this;
 		}
 

@@ -34,16 +34,29 @@ namespace NoScriptEd {
         }
 
         /// <summary>
-        /// Lists the main script and its subscripts.
+        /// Lists the main script and its subscripts, each under the script that holds it.
         /// </summary>
         internal void UpdateProject() {
             m_ProjectCtl.Nodes.Clear();
             TreeNode s_Main = m_ProjectCtl.Nodes.Add(MainDocName);
             s_Main.Tag      = m_MainDoc.Script;
-            foreach (NSScript s_Subscript in m_MainDoc.Script.Subscripts.Values) {
-                s_Main.Nodes.Add(s_Subscript.Name).Tag  = s_Subscript;
-            }
+            AddSubscripts(s_Main);
             m_ProjectCtl.ExpandAll();
+            UpdateTitle();
+        }
+
+        private static void AddSubscripts(TreeNode p_Parent) {
+            foreach (NSScript s_Subscript in ((NSScript)p_Parent.Tag).Subscripts.Values) {
+                TreeNode s_Node = p_Parent.Nodes.Add(s_Subscript.Name);
+                s_Node.Tag      = s_Subscript;
+                AddSubscripts(s_Node);
+            }
+        }
+
+        private void UpdateTitle() {
+            NSScript s_Open = m_ScriptPane.TargetDoc.Script;
+            Text    = "NoScriptEd - " + MainDocName
+                    + (s_Open == m_MainDoc.Script ? "" : " / " + s_Open.Name);
         }
 
         /// <summary>
@@ -58,8 +71,7 @@ namespace NoScriptEd {
             }
             m_ScriptPane.ToUI(s_Doc);
             m_ActionsPane.ToUI(p_Script);
-            Text    = "NoScriptEd - " + MainDocName
-                    + (s_Doc == m_MainDoc ? "" : " / " + p_Script.Name);
+            UpdateTitle();
         }
 
         /// <summary>

@@ -102,18 +102,36 @@ namespace NoScriptEd.Controls
         }
 
         /// <summary>
-        /// Returns null when the original node is not tagged with an action, as comment nodes are.
+        /// Returns null when the original node is tagged with neither an action nor a comment.
+        /// The copy stands 5 pixels from where the original stands.
         /// </summary>
         internal static GraphNode CreateGraphNodeFromGraphNode(GraphNode p_Org)
         {
             GraphNode lNewNode = null;
             NSFunctionCall lAction = p_Org.Tag as NSFunctionCall;
+            NSComment lComment = p_Org.Tag as NSComment;
             if (lAction != null)
             {
                 // Clones the action so the copy does not share the original's state through the
                 // tag.
                 NSFunctionCall lNewAction = lAction.Clone();
                 lNewNode = CreateGraphNodeFromAction(lNewAction);
+            }
+            else if (lComment != null)
+            {
+                NSComment lNewComment = new NSComment();
+                lNewComment.Comment = lComment.Comment;
+                lNewComment.UIInfos.Width = lComment.UIInfos.Width;
+                lNewComment.UIInfos.Height = lComment.UIInfos.Height;
+                lNewNode = CreateGraphNodeFromComment(lNewComment);
+                lNewNode.GraphicProperties.BackColor = p_Org.GraphicProperties.BackColor;
+                lNewNode.GraphicProperties.ForeColor = p_Org.GraphicProperties.ForeColor;
+            }
+
+            if (lNewNode != null)
+            {
+                lNewNode.Left = p_Org.Left + 5;
+                lNewNode.Top = p_Org.Top + 5;
             }
 
             return lNewNode;

@@ -64,14 +64,15 @@ namespace NoScriptEd.Controls {
             List<GraphNode>     s_Clip  = NSEClipboardManager.Instance.GetData("NodeList") as List<GraphNode>;
             if (null != s_Clip) {
                 GraphNode s_New;
+                List<GraphNode>     s_Pasted    = new List<GraphNode>();
                 foreach (GraphNode s_Node in s_Clip) {
                     s_New = NSUIHelper.CreateGraphNodeFromGraphNode(s_Node);
-                    s_Node.Selected  = false;
-                    s_New.Selected   = true;
                     if (null != s_New) {
                         m_GraphControl.AddNode(s_New);
+                        s_Pasted.Add(s_New);
                     }
                 }
+                m_GraphControl.SelectNodes(s_Pasted);
                 m_GraphControl.Refresh();
             }
         }
@@ -121,16 +122,14 @@ namespace NoScriptEd.Controls {
                     // Store the box position first so the rebuilt box reappears at the same spot.
                     s_Comment.UIInfos.X = s_Args.Items[0].Left;
                     s_Comment.UIInfos.Y = s_Args.Items[0].Top;
-                    // The comment leaves both the document and the canvas while the dialog is
-                    // open. Only an OK result adds it back as a new box.
-                    TargetDoc.Script.Comments.Remove(s_Comment);
-                    m_GraphControl.RemoveNode(s_Args.Items[0] as GraphNode);
-
-                    m_GraphControl.Refresh();
                     CommentEditDlg dlg          = new CommentEditDlg();
                     dlg.RefPane = this;
                     dlg.Comment = s_Comment;
                     if (DialogResult.OK == dlg.ShowDialog()) {
+                        // An OK result takes the comment out of both the document and the canvas
+                        // and adds it back as a new box. Cancel leaves it as it was.
+                        TargetDoc.Script.Comments.Remove(s_Comment);
+                        m_GraphControl.RemoveNode(s_Args.Items[0] as GraphNode);
                         TargetDoc.Script.Comments.Add(dlg.Comment);
                         GraphNode s_Node            = NSUIHelper.CreateGraphNodeFromComment(dlg.Comment);
                         m_GraphControl.AddNode(s_Node);
@@ -208,6 +207,8 @@ namespace NoScriptEd.Controls {
 
                 NSComment s_Comment  = s_Box.Tag as NSComment;
                 if (null != s_Comment) {
+                    s_Comment.UIInfos.X = s_Box.Left;
+                    s_Comment.UIInfos.Y = s_Box.Top;
                     p_Script.Script.Comments.Add(s_Comment);
                 }
 
