@@ -28,6 +28,13 @@ namespace Tools.Tests
 				.Invoke(p_Control, new object[] { new MouseEventArgs(p_Button, 1, p_X, p_Y, 0) });
 		}
 
+		/// <summary>A key the form's menus take as a shortcut; true when one took it.</summary>
+		public static bool Key(Form p_Form, Keys p_Keys)
+		{
+			return (bool)typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(p_Form, new object[] { Message.Create(p_Form.Handle, 0x100, (IntPtr)p_Keys, IntPtr.Zero), p_Keys });
+		}
+
 		public static void ClickMenu(Form p_Form, string p_Menu, string p_Item)
 		{
 			ToolStripMenuItem l_Menu = (ToolStripMenuItem)p_Form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == p_Menu);
@@ -40,8 +47,8 @@ namespace Tools.Tests
 			Timer l_Timer = new Timer { Interval = 50 };
 			l_Timer.Tick += (s, e) =>
 			{
-				T l_Dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
-				if (l_Dlg != null && l_Dlg.Visible)
+				T l_Dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal);
+				if (l_Dlg != null)
 				{
 					l_Timer.Stop();
 					p_Fill(l_Dlg);
@@ -50,6 +57,12 @@ namespace Tools.Tests
 			};
 			l_Timer.Start();
 			return l_Timer;
+		}
+
+		/// <summary>Answers the next file dialog with p_Path and its p_Button (Open or Save).</summary>
+		public static void AnswerFileDialog(string p_Path, string p_Button)
+		{
+			AnswerDialog<Form>(d => d.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = p_Path, p_Button);
 		}
 
 	}

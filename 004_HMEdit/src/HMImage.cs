@@ -184,12 +184,12 @@ namespace HMEdit
 			RebuildPalette();
 
 			// A Lower pen of strength 0 leaves heights unchanged but rewrites every reached colour
-			// from the new palette and refreshes the image. A radius of Width from the centre
-			// reaches every pixel of a square map.
+			// from the new palette and refreshes the image. A radius of the longer side from the
+			// centre reaches every pixel.
 			HMPencil pen = new HMPencil();
 			pen.Attenuation = pen.Strength = 0;
 			pen.Mode = PencilMode.Lower;
-			pen.Size = Width;
+			pen.Size = Math.Max(Width, Height);
 			pen.X = Width >> 1;
 			pen.Y = Height >> 1;
 			Apply(pen, true);
@@ -399,9 +399,13 @@ namespace HMEdit
 		{
 			Bitmap bmp = new Bitmap(p_Path);
 			Init(bmp.Width, bmp.Height, TextureLoop, 0, GenerationMethod.None, 0, 255);
-			CurImage = bmp.Clone(new Rectangle(0,0,bmp.Width, bmp.Height), PixelFormat.Format32bppRgb);
+			// Drawn into the 32 bits image that Init made: on Mono a clone keeps the source's format.
+			using(Graphics gfx = Graphics.FromImage(CurImage))
+			{
+				gfx.DrawImage(bmp, new Rectangle(0,0, Width, Height));
+			}
 
-			BitmapData bmpData = CurImage.LockBits(new Rectangle(0,0, Width, Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
+			BitmapData bmpData = CurImage.LockBits(new Rectangle(0,0, Width, Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppRgb);
 			Marshal.Copy(bmpData.Scan0, m_Buffer, 0, Width * Height);
 			CurImage.UnlockBits(bmpData);
 

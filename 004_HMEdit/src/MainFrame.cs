@@ -169,9 +169,7 @@ namespace HMEdit
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 m_HM.LoadFromFile(dlg.FileName);
-                m_HMCtl.Image = m_HM.CurImage;
-                m_ThumbCtl.Image = m_HM.CurImage;
-                m_ThumbCtl.Refresh();
+                RefreshHM();
             }
         }
         private void OnSaveAs(object sender, EventArgs e)
@@ -310,8 +308,10 @@ namespace HMEdit
                 m_HMCtl.Location = m_HMCtl.CheckLocation(pos);
                 m_ThumbCtl.Refresh();
             }
-            // Refreshing the whole form redraws the cursor overlay at the new position.
-            Refresh();
+            // Redrawing the view and the thumbnail shows the cursor overlay at the new position and
+            // the strokes. The form's Refresh does not reach them inside the split panels on Mono.
+            m_HMCtl.Invalidate();
+            m_ThumbCtl.Invalidate();
         }
 
         private void m_HMCtl_MouseEnter(object sender, EventArgs e)
@@ -323,7 +323,7 @@ namespace HMEdit
         private void m_HMCtl_MouseLeave(object sender, EventArgs e)
         {
             m_DrawCursor = false;
-            Refresh();
+            m_HMCtl.Invalidate();
         }
 
         private void m_HMCtl_MouseDown(object sender, MouseEventArgs e)
@@ -424,6 +424,9 @@ namespace HMEdit
             editToolStripMenuItem = new ToolStripMenuItem();
             offsetTheHeightmapToolStripMenuItem = new ToolStripMenuItem();
             runToolStripMenuItem = new ToolStripMenuItem();
+            // Mono registers a top-level item's shortcut only when it is set before the item joins
+            // the menu strip.
+            runToolStripMenuItem.ShortcutKeys = Keys.F5;
             helpToolStripMenuItem = new ToolStripMenuItem();
             helpToolStripMenuItem1 = new ToolStripMenuItem();
             aboutToolStripMenuItem = new ToolStripMenuItem();
@@ -534,7 +537,6 @@ namespace HMEdit
             // runToolStripMenuItem
             // 
             runToolStripMenuItem.Name = "runToolStripMenuItem";
-            runToolStripMenuItem.ShortcutKeys = Keys.F5;
             runToolStripMenuItem.Size = new Size(40, 20);
             runToolStripMenuItem.Text = "&Run";
             runToolStripMenuItem.Click += new EventHandler(OnRun);
