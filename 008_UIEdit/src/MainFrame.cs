@@ -16,7 +16,7 @@ namespace UIEdit
         internal UIItem m_LastSelected;
         internal PropertyGrid m_PropertiesCtl;
 
-        private UIProject m_Project = new UIProject();
+        internal UIProject m_Project = new UIProject();
         private UIState m_State = UIState.Idle;
         private ScreenInfo m_ScreenInfo = new ScreenInfo();
         private MainPane m_Pane;
@@ -28,7 +28,7 @@ namespace UIEdit
             InitializeComponent();
 
             m_ScreenInfo.m_Owner = m_Pane;
-            m_PropertiesCtl.SelectedObject = m_ScreenInfo;
+            ShowProject();
         }
 
         /// <summary>
@@ -150,6 +150,13 @@ namespace UIEdit
                 item.FromUI();
             }
 
+            // The pane is the layout's root.
+            ItemInfo root = m_Project.MainDescr.Root;
+            root.Width = m_Pane.Width;
+            root.Height = m_Pane.Height;
+            root.BackColor = m_Pane.BackColor;
+            root.Texture = m_Pane.m_TextureName;
+
             if (m_Project.Save(p_Path) == false)
             {
                 MessageBox.Show("Cannot save " + p_Path, "UIEdit");
@@ -160,8 +167,9 @@ namespace UIEdit
         private void ShowProject()
         {
             m_LastSelected = null;
-            m_Pane.FromDesr(m_Project.MainDescr);
+            m_Pane.FromDesr(m_Project.MainDescr, m_Project.m_AssetsPath);
             m_PropertiesCtl.SelectedObject = m_ScreenInfo;
+            m_PropertiesCtl.Refresh();
             UpdateTitle();
         }
 
@@ -178,24 +186,23 @@ namespace UIEdit
             SuspendLayout();
 
             ToolStripMenuItem fileMenu = new ToolStripMenuItem("&File");
-            fileMenu.DropDownItems.Add(new ToolStripMenuItem("&New", null, OnNew, Keys.Control | Keys.N));
-            fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Open...", null, OnOpen, Keys.Control | Keys.O));
-            fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Save", null, OnSave, Keys.Control | Keys.S));
+            // Mono drops the keys given to the constructor: they are set as ShortcutKeys.
+            fileMenu.DropDownItems.Add(new ToolStripMenuItem("&New", null, OnNew) { ShortcutKeys = Keys.Control | Keys.N });
+            fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Open...", null, OnOpen) { ShortcutKeys = Keys.Control | Keys.O });
+            fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Save", null, OnSave) { ShortcutKeys = Keys.Control | Keys.S });
             fileMenu.DropDownItems.Add(new ToolStripMenuItem("Save &As...", null, OnSaveAs));
             fileMenu.DropDownItems.Add(new ToolStripSeparator());
             fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Quit", null, (s, e) => Close()));
 
             ToolStripMenuItem itemMenu = new ToolStripMenuItem("&Item");
-            itemMenu.DropDownItems.Add(new ToolStripMenuItem("&Add item", null, OnAddItem, Keys.Control | Keys.I));
+            itemMenu.DropDownItems.Add(new ToolStripMenuItem("&Add item", null, OnAddItem) { ShortcutKeys = Keys.Control | Keys.I });
 
             m_Menu.Items.AddRange(new ToolStripItem[] { fileMenu, itemMenu });
 
             m_PropertiesCtl.Dock = DockStyle.Right;
             m_PropertiesCtl.Width = 260;
 
-            m_Pane.BackColor = Color.Gray;
             m_Pane.Location = new Point(8, 32);
-            m_Pane.Size = new Size(640, 480);
             m_Pane.MouseDown += new MouseEventHandler(OnPaneMouseDown);
 
             ClientSize = new Size(920, 520);

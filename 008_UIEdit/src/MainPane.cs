@@ -28,6 +28,11 @@ namespace UIEdit
         /// </summary>
         internal int MagnetDist = 5;
 
+        /// <summary>
+        /// File name of the background picture, in the layout's Assets folder.
+        /// </summary>
+        internal string m_TextureName = "";
+
         public MainPane()
         {
             Instance = this;
@@ -131,6 +136,7 @@ namespace UIEdit
             FileInfo txFile = SelectTexture();
             if (txFile != null)
             {
+                MainFrame.Instance.m_Project.AddImageToProject(txFile.FullName);
                 SetTexture(txFile.FullName);
             }
         }
@@ -146,6 +152,7 @@ namespace UIEdit
             {
                 // An unreadable image is ignored and the previous image stays.
                 Image = new Bitmap(fi.FullName);
+                m_TextureName = fi.Name;
             }
             catch (Exception) { }
         }
@@ -156,16 +163,31 @@ namespace UIEdit
         }
 
         /// <summary>
-        /// Replaces the pane's items by the layout's; a later child is in front of the earlier ones.
+        /// The pane takes the size, colour and picture of the layout's root, and the root's
+        /// children as its items; a later child is in front of the earlier ones. Pictures are read
+        /// from p_AssetsPath.
         /// </summary>
-        internal void FromDesr(SceneLayout p_Descr)
+        internal void FromDesr(SceneLayout p_Descr, string p_AssetsPath)
         {
             Controls.Clear();
+
+            Size = new Size(p_Descr.Root.Width, p_Descr.Root.Height);
+            BackColor = p_Descr.Root.BackColor;
+            Image = null;
+            m_TextureName = "";
+            if (String.IsNullOrEmpty(p_Descr.Root.Texture) == false)
+            {
+                SetTexture(Path.Combine(p_AssetsPath, p_Descr.Root.Texture));
+            }
 
             foreach (ItemInfo info in p_Descr.Root.Children)
             {
                 UIItem item = new UIItem();
                 item.SetInfo(info);
+                if (String.IsNullOrEmpty(info.Texture) == false)
+                {
+                    item.SetTexture(Path.Combine(p_AssetsPath, info.Texture));
+                }
                 Controls.Add(item);
                 Controls.SetChildIndex(item, 0);
             }

@@ -6,7 +6,7 @@ namespace UIEdit
 {
     /// <summary>
     /// Shown in a property grid for the pane itself: its size and colour are read from and written
-    /// to the owner.
+    /// to the owner, its picture's name is read from it.
     /// </summary>
     public class ScreenInfo 
     {
@@ -46,7 +46,7 @@ namespace UIEdit
         {
             get 
             { 
-                return ""; 
+                return ((MainPane)m_Owner).m_TextureName; 
             }
         }
     }

@@ -317,6 +317,7 @@ namespace UIEdit
             FileInfo txFile = SelectTexture();
             if (txFile != null)
             {
+                MainFrame.Instance.m_Project.AddImageToProject(txFile.FullName);
                 SetTexture(txFile.FullName);
             }
         }
@@ -326,6 +327,7 @@ namespace UIEdit
             FileInfo txFile = SelectTexture();
             if (txFile != null)
             {
+                MainFrame.Instance.m_Project.AddImageToProject(txFile.FullName);
                 // Only the file name is recorded; nothing is loaded or drawn for the alt texture.
                 m_Info.AltTexture = txFile.Name;
             }

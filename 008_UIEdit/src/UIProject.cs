@@ -15,7 +15,7 @@ namespace UIEdit
     {
         public BuildTarget TargetPlatform;
 
-        string m_AssetsPath = "";
+        internal string m_AssetsPath = "";
         string m_BuildPath = "";
 
         public string LastError = "";
@@ -119,6 +119,21 @@ namespace UIEdit
             }
 
             return res;
+        }
+
+        /// <summary>
+        /// Copies a picture into the assets folder, where the layout finds it again by its file
+        /// name. A picture taken from that folder stays as it is.
+        /// </summary>
+        public void AddImageToProject(string p_Path)
+        {
+            DirectoryInfo assets = Directory.CreateDirectory(m_AssetsPath);
+            FileInfo dest = new FileInfo(Path.Combine(assets.FullName, Path.GetFileName(p_Path)));
+
+            if (dest.FullName != new FileInfo(p_Path).FullName)
+            {
+                File.Copy(p_Path, dest.FullName, true);
+            }
         }
 
         public int GetTotalItemsCount()

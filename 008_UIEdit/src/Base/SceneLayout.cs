@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 
 namespace UIEdit.Base
 {
@@ -7,14 +8,27 @@ namespace UIEdit.Base
     /// </summary>
     public class SceneLayout
     {
-        public ItemInfo Root = new ItemInfo();
+        public ItemInfo Root = NewRoot();
+
+        /// <summary>
+        /// The root stands for the editor's pane. A new root, and what a file leaves unset in it,
+        /// is the pane as the editor first shows it: 640 by 480, grey.
+        /// </summary>
+        static ItemInfo NewRoot()
+        {
+            ItemInfo root = new ItemInfo();
+            root.Width = 640;
+            root.Height = 480;
+            root.BackColor = Color.Gray;
+            return root;
+        }
 
         /// <summary>
         /// The current root is replaced only when the whole file loads.
         /// </summary>
         public bool LoadFromFile(string p_Path)
         {
-            ItemInfo root = new ItemInfo();
+            ItemInfo root = NewRoot();
             bool res = root.LoadFromFile(p_Path);
 
             if (res == true)
