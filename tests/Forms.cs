@@ -41,14 +41,15 @@ namespace Tools.Tests
 			l_Menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == p_Item).PerformClick();
 		}
 
-		/// <summary>Answers the next modal dialog of type T with its OK (or p_Button) button, after p_Fill.</summary>
-		public static Timer AnswerDialog<T>(Action<T> p_Fill, string p_Button = "OK") where T : Form
+		/// <summary>Answers the next modal dialog of type T with its OK (or p_Button) button, after p_Fill, p_Wait ticks after it shows.</summary>
+		public static Timer AnswerDialog<T>(Action<T> p_Fill, string p_Button = "OK", int p_Wait = 0) where T : Form
 		{
 			Timer l_Timer = new Timer { Interval = 50 };
+			int l_Ticks = 0;
 			l_Timer.Tick += (s, e) =>
 			{
 				T l_Dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal);
-				if (l_Dlg != null)
+				if (l_Dlg != null && l_Ticks++ >= p_Wait)
 				{
 					l_Timer.Stop();
 					p_Fill(l_Dlg);
@@ -62,7 +63,8 @@ namespace Tools.Tests
 		/// <summary>Answers the next file dialog with p_Path and its p_Button (Open or Save).</summary>
 		public static void AnswerFileDialog(string p_Path, string p_Button)
 		{
-			AnswerDialog<Form>(d => d.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = p_Path, p_Button);
+			// Mono's file dialog makes thumbnails of the folder's pictures on a thread that waits for the dialog's own; closed before they are done, both wait forever: let its loop run half a second first.
+			AnswerDialog<Form>(d => d.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = p_Path, p_Button, 10);
 		}
 
 	}
