@@ -31,6 +31,15 @@ namespace Tools.Tests
 		}
 
 		[Fact]
+		public void ScriptThatCannotBeLoadedExitsWithOne()
+		{
+			string l_Dir = Suite.NewDir();
+			File.WriteAllText(Path.Combine(l_Dir, "s.nscript"), "not a script");
+			string l_Output;
+			Assert.Equal(1, Suite.Run(l_Dir, "NSRun.exe", "s.nscript", out l_Output));
+		}
+
+		[Fact]
 		public void BeginToEndWritesLogHtml()
 		{
 			string l_Html = RunScript(Script("<functions>" + c_Begin + "<func id='e' name='END_PROGRAM'/></functions>"

@@ -6,13 +6,13 @@ namespace NSRun
 {
     class Program
     {
-        static void Main(string[] args)
+        static int Main(string[] args)
         {
             if (args.Length < 1)
-                { PrintHelp(); return; }
+                { PrintHelp(); return 0; }
 
             // Only the first argument is used; any others are ignored.
-            RunScript(args[0]);
+            return RunScript(args[0]) ? 0 : 1;
         }
 
         static bool RunScript(string p_Path)
