@@ -29,6 +29,16 @@ namespace Tools.Tests
 			Assert.Equal(0, Suite.Run(l_Dir, "AssetsBuilder.exe", "-output_dir out a.png b.png", out l_Output));
 			Assert.True(File.Exists(Path.Combine(l_Dir, "out", "a.png.xnb")), l_Output);
 			Assert.True(File.Exists(Path.Combine(l_Dir, "out", "b.png.xnb")), l_Output);
+
+			// Built again into the same folder, for the XBox: the asset is replaced and the target reaches the pipeline.
+			File.WriteAllBytes(Path.Combine(l_Dir, "a.png"), new byte[] { 1, 2 });
+			Assert.Equal(0, Suite.Run(l_Dir, "AssetsBuilder.exe", "-build_target xbox -output_dir out a.png", out l_Output));
+			Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(Path.Combine(l_Dir, "out", "a.png.xnb")));
+			Assert.Contains("Content for Xbox 360", l_Output);
+
+			// A build that fails gives a non-zero exit code.
+			Directory.CreateDirectory(Path.Combine(l_Dir, "out2", "a.png.xnb"));
+			Assert.Equal(1, Suite.Run(l_Dir, "AssetsBuilder.exe", "-output_dir out2 a.png", out l_Output));
 		}
 
 		[Fact]

@@ -124,15 +124,24 @@ namespace AssetsBuilder
 				return lRet = 1;
 			}
 
-			// XNA 4.0 builds through a temporary MSBuild project; the build target is not passed
-			// on that path, and its result does not change the exit code.
+			// XNA 4.0 builds through a temporary MSBuild project; a failed build turns the exit
+			// code to 1.
 			if (lXNAVersion == XnaVersion.XNA_40)
 			{
 				TempProject lTempProject = new TempProject();
 
-				lTempProject.Init();
-				lTempProject.AddFiles(lSourceAssets);
-				lTempProject.Build(lOutputPath);
+				if (!lTempProject.Init())
+				{
+					lRet = 1;
+				}
+				else
+				{
+					lTempProject.AddFiles(lSourceAssets);
+					if (!lTempProject.Build(lOutputPath, lBuildTarget))
+					{
+						lRet = 1;
+					}
+				}
 				lTempProject.Release();
 			}
 			else

@@ -39,10 +39,11 @@ namespace AssetsBuilder
                 m_ItemTpl = File.ReadAllText(lPath + "item.tpl");
                 m_ContentTpl = File.ReadAllText(lPath + "XNA40Content.contentproj");
             }
-            catch (Exception)
+            catch (Exception lE)
             {
-                // Any failure while creating the folder or copying templates returns false without
-                // removing a partly created folder.
+                // Any failure while creating the folder or copying templates is reported and returns
+                // false without removing a partly created folder.
+                Console.Error.WriteLine("Could not prepare the project in " + m_Path.FullName + "\nException: " + lE.Message);
                 return lRet = false;
             }
 
@@ -61,8 +62,16 @@ namespace AssetsBuilder
                 return lRet = false;
             }
 
-            // copy file to project directory
-            File.Copy(p_Path, m_Path.FullName + "\\" + lFI.Name);
+            // copy file to project directory; an asset of the same name already there is reported and left out
+            try
+            {
+                File.Copy(p_Path, m_Path.FullName + "\\" + lFI.Name);
+            }
+            catch (IOException lE)
+            {
+                Console.Error.WriteLine(p_Path + " will not be compiled: " + lE.Message);
+                return lRet = false;
+            }
 
             // Every item is imported and processed as a texture, whatever its extension.
             string lItem = m_ItemTpl.Replace("$ITEM_PATH", lFI.Name);
@@ -86,7 +95,7 @@ namespace AssetsBuilder
         }
 
         /// <summary> Builds and deploy files in the output directory </summary>
-        public bool Build(string p_OutputPath)
+        public bool Build(string p_OutputPath, BuildTarget p_BuildTarget)
         {
             bool lRet = true;
 
@@ -105,24 +114,23 @@ namespace AssetsBuilder
                 lMSBuildProc.StartInfo.CreateNoWindow = true;
 
                 lMSBuildProc.StartInfo.Arguments =
-                    "\"" + m_Path.FullName + "\\xna40.sln\" /p:Configuration=Release";
+                    "\"" + m_Path.FullName + "\\xna40.sln\" /p:Configuration=Release \"/p:XnaPlatform="
+                    + (p_BuildTarget == BuildTarget.XBox ? "Xbox 360" : p_BuildTarget.ToString()) + "\"";
                 lMSBuildProc.StartInfo.FileName = MSInfos.GetMSBuildPath("4.0"); ;
 
                 lMSBuildProc.Start();
-                // The MSBuild exit code is not checked; success is judged only by whether
-                // bin\XNA40Content exists.
+                // Success needs both a zero MSBuild exit code and bin\XNA40Content.
                 lMSBuildProc.WaitForExit();
 
                 // copy build results
                 DirectoryInfo lDI = new DirectoryInfo(m_Path.FullName + "\\bin\\XNA40Content");
-                if (lDI.Exists)
+                if (lMSBuildProc.ExitCode == 0 && lDI.Exists)
                 {
                     FileInfo[] lFI = lDI.GetFiles();
                     foreach (var lFile in lFI)
                     {
-                        // Copying without overwrite throws on files already in the output folder,
-                        // and that makes Build return false part-way through.
-                        File.Copy(lFile.FullName, p_OutputPath + "\\" + lFile.Name);
+                        // Files already in the output folder are replaced by the new build.
+                        File.Copy(lFile.FullName, p_OutputPath + "\\" + lFile.Name, true);
                     }
                 }
                 else
@@ -130,8 +138,9 @@ namespace AssetsBuilder
                     return lRet = false;
                 }
             }
-            catch (Exception)
+            catch (Exception lE)
             {
+                Console.Error.WriteLine("Build failed\nException: " + lE.Message);
                 return lRet = false;
             }
 
