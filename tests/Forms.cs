@@ -35,6 +35,15 @@ namespace Tools.Tests
 				.Invoke(p_Form, new object[] { Message.Create(p_Form.Handle, 0x100, (IntPtr)p_Keys, IntPtr.Zero), p_Keys });
 		}
 
+		/// <summary>Holds down (or lets go of) Ctrl, as Control.ModifierKeys reads it under Mono.</summary>
+		public static void HoldCtrl(bool p_Down)
+		{
+			Assembly l_Forms = typeof(Form).Assembly;
+			object l_Keyboard = l_Forms.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			byte[] l_State = (byte[])l_Keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(l_Keyboard);
+			l_State[(int)Keys.ControlKey] = (byte)(p_Down ? 0x80 : 0);
+		}
+
 		public static void ClickMenu(Form p_Form, string p_Menu, string p_Item)
 		{
 			ToolStripMenuItem l_Menu = (ToolStripMenuItem)p_Form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == p_Menu);

@@ -170,6 +170,30 @@ namespace Tools.Tests
 		}
 
 		[Fact]
+		public void CtrlWithASelectionStillStartsConnections()
+		{
+			using (MainFrame l_Frame = new MainFrame())
+			{
+				GraphControl l_Graph = Find<GraphControl>(Find<ScriptPane>(l_Frame));
+				GraphNode l_Begin = Node(l_Graph, "BEGIN_PROGRAM"), l_End = Node(l_Graph, "END_PROGRAM");
+				l_End.Left = 350;
+				Click(l_Graph, l_End);
+				HoldCtrl(true);
+				try
+				{
+					System.Drawing.Point l_Out = l_Begin.GetPin("out").GetCenter(), l_In = l_End.GetPin("in").GetCenter();
+					Mouse(l_Graph.Controls[0], "OnMouseDown", MouseButtons.Left, l_Out.X, l_Out.Y);
+					Mouse(l_Graph.Controls[0], "OnMouseUp", MouseButtons.Left, l_In.X, l_In.Y);
+					Assert.Equal("in", l_Begin.GetPin("out").GetConnectedPin()?.ID);
+				}
+				finally
+				{
+					HoldCtrl(false);
+				}
+			}
+		}
+
+		[Fact]
 		public void SelectionBecomesASubscriptThatStillRuns()
 		{
 			string l_Dir = DirWithLibrary();

@@ -163,9 +163,7 @@ namespace GraphLib
 
         internal override void Draw(Graphics p_Gfx)
         {
-            var myPen = new Pen(GraphicProperties.ForeColor);
-            if (Selected)
-                myPen = new Pen(GraphicProperties.SelectionColor);
+            var myPen = new Pen(Selected ? GraphicProperties.SelectionColor : GraphicProperties.ForeColor);
             Font normal = new Font("Arial", 8, FontStyle.Bold);
             Font small = new Font("Arial", 8);
             // The box is drawn inset 5 pixels on every side; pins are then drawn on top of it.
@@ -173,10 +171,15 @@ namespace GraphLib
            
 
             StringFormat f = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.LineLimit);
-            p_Gfx.FillRectangle(new SolidBrush(GraphicProperties.BackColor), rect);
+            using (SolidBrush back = new SolidBrush(GraphicProperties.BackColor))
+                p_Gfx.FillRectangle(back, rect);
             p_Gfx.DrawRectangle(myPen, rect);
             p_Gfx.DrawString(Caption, normal, Brushes.Black, Left+10, Top+10, f);
             p_Gfx.DrawString(Subtitle, small, Brushes.Black, Left + 10, Top + 30, f);
+            myPen.Dispose();
+            normal.Dispose();
+            small.Dispose();
+            f.Dispose();
             
             foreach (var pin in m_Pins)
             {

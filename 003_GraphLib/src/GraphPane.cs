@@ -279,9 +279,10 @@ namespace GraphLib
                 }
             }
 
-            // Any selection, connections included, is dragged as a group from the press point. The
-            // rubber band starts only when nothing is selected and no connection was started.
-            if(m_SelectedObjects.Count >= 1)
+            // Unless a connection was started, any selection, connections included, is dragged as a
+            // group from the press point. The rubber band starts only when nothing is selected and
+            // no connection was started.
+            if(m_State != GraphPaneState.CreatingConnection && m_SelectedObjects.Count >= 1)
             {
                 foreach(GraphBaseElement GBE in m_SelectedObjects)
                     GBE.StartDrag();
@@ -328,6 +329,8 @@ namespace GraphLib
                 }
             }
 
+            Gfx.Dispose();
+            Bmp.Dispose();
             return ret;
         }
 
@@ -475,7 +478,10 @@ namespace GraphLib
                     else
                         G.Selected = true;
 
-                    m_SelectedObjects.Add(G);
+                    if(G.Selected)
+                        m_SelectedObjects.Add(G);
+                    else
+                        m_SelectedObjects.Remove(G);
                 }
             }
 
@@ -485,7 +491,8 @@ namespace GraphLib
         private void PaintSelectionRect(Graphics p_Gfx)
         {
             if (m_State == GraphPaneState.SelectingRect)
-                p_Gfx.DrawRectangle(new Pen(m_GfxProperties.SelectionColor), m_SelectionRect);
+                using (Pen l_Pen = new Pen(m_GfxProperties.SelectionColor))
+                    p_Gfx.DrawRectangle(l_Pen, m_SelectionRect);
         }
 
         private void OnMouseUp(object sender, MouseEventArgs e)

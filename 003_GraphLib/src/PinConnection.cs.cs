@@ -57,6 +57,8 @@ namespace GraphLib
             }
             else
                 p_Gfx.DrawLine(l_Pen, m_StartPin.GetCenter(), m_EndPin.GetCenter());
+
+            l_Pen.Dispose();
         }
 
         /// <summary>
