@@ -37,6 +37,11 @@ namespace Tools.Tests
 			File.WriteAllText(Path.Combine(l_Dir, "s.nscript"), "not a script");
 			string l_Output;
 			Assert.Equal(1, Suite.Run(l_Dir, "NSRun.exe", "s.nscript", out l_Output));
+
+			// A missing library fails the load, though a later reference loads.
+			File.WriteAllText(Path.Combine(l_Dir, "s.nscript"), Script("<references><ref name='nolib'/><ref name='default'/></references>"
+				+ "<functions>" + c_Begin + "<func id='e' name='END_PROGRAM'/></functions><sequence entry_point='b'>" + c_ToEnd + "</sequence>"));
+			Assert.Equal(1, Suite.Run(l_Dir, "NSRun.exe", "s.nscript", out l_Output));
 		}
 
 		[Fact]

@@ -680,6 +680,7 @@ namespace NoScriptAPI
                 String strVal = "";
                 NSAPIHelper.AttribToVal(ref strVal, ui_node, "x");
                 Int32.TryParse(strVal, out X);
+                strVal = "";
                 NSAPIHelper.AttribToVal(ref strVal, ui_node, "y");
                 Int32.TryParse(strVal, out Y);
                 strVal = "";

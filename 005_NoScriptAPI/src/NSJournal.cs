@@ -185,12 +185,12 @@ namespace NoScriptAPI
 
 			try
 			{
-				StreamWriter sw;
-				// FileMode.Create overwrites an existing file; the writer is not closed if Write
+				// FileMode.Create overwrites an existing file; the writer is closed even if Write
 				// throws.
-				sw = new StreamWriter(new FileStream(p_Path, FileMode.Create), Encoding.UTF8);
-				sw.Write(html);
-				sw.Close();
+				using (StreamWriter sw = new StreamWriter(new FileStream(p_Path, FileMode.Create), Encoding.UTF8))
+				{
+					sw.Write(html);
+				}
 			}
 			catch (Exception)
 			{

@@ -394,12 +394,13 @@ namespace NoScriptAPI
 		/// <param name="p_Params"></param>
 		private void InitContextParams(List<NSVariable> p_Params)
 		{
-			// sVal is not reset per variable, so a Prompt variable first stores the previous
-			// variable's value, and is only replaced if the dialog returns OK.
+			// sVal is reset per variable, so a Prompt variable first stores an empty value, and
+			// is only replaced if the dialog returns OK.
 			string sVal="";
 			List<NSVariable> PromptParams = new List<NSVariable>();
 			foreach (NSVariable _Param in p_Params)
 			{
+				sVal = "";
 
 				switch (_Param.InitType)
 				{

@@ -258,7 +258,9 @@ namespace NoScriptAPI
 
 							if (_xmlel.HasAttribute("name"))
 							{
-								bRes = AddReference(_xmlel.GetAttribute("name"), "");
+								// A reference that fails to load fails the load, whatever the others do.
+								if (!AddReference(_xmlel.GetAttribute("name"), ""))
+									bRes = false;
 							}
 						}
 					}
@@ -381,10 +383,14 @@ namespace NoScriptAPI
 				_doc.AppendChild(_docel);
 
 				bRes = SaveToNode(_docel);
-				// The file is written even when SaveToNode reports failure.
-				_doc.Save(p_Path);
+				// The file is written only when SaveToNode succeeds, so a partial document never
+				// replaces it.
+				if (bRes)
+				{
+					_doc.Save(p_Path);
 
-				FullPath = p_Path;
+					FullPath = p_Path;
+				}
 			}
 			catch (Exception)
 			{
