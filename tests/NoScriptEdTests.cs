@@ -220,9 +220,13 @@ namespace Tools.Tests
 				TreeView l_Project = l_Frame.Controls.OfType<SplitContainer>().Single().Panel1.Controls.OfType<SplitContainer>().Single().Panel2.Controls.OfType<TreeView>().Single();
 				Assert.Equal("opener", l_Project.Nodes[0].Nodes[0].Text);
 
+				// A name already taken is refused with a message, and the call stays.
 				NSScriptDocument l_Main = l_Pane.TargetDoc;
 				GraphNode l_Call = Node(l_Graph, "opener");
 				SelectRect(l_Graph, new System.Drawing.Point(l_Call.Left - 5, l_Call.Top - 5), new System.Drawing.Point(l_Call.Right + 5, l_Call.Bottom + 5));
+				AnswerDialog<NoScriptEd.Dialogs.NewSubscriptDlg>(d => { Find<TextBox>(d).Text = "opener"; AnswerDialog<Form>(m => { }, "OK", 2); });
+				l_Graph.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text.StartsWith("Create a subscript")).PerformClick();
+				Assert.Same(l_Call, Node(l_Graph, "opener"));
 				l_Graph.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Edit Subscript").PerformClick();
 				Assert.Equal(2, l_Graph.Nodes.Count(n => n.Caption == "OPEN_DATA"));
 

@@ -321,13 +321,19 @@ namespace NoScriptEd.Controls {
                                     NSUIHelper.UpdateGraphNodeUIFromAction(s_NewNode);
                                 }
                                 else {
+                                    m_GraphControl.RemoveNode(s_NewNode);
                                     s_NewNode   = null;
                                 }
                             }
                             else {
+                                m_GraphControl.RemoveNode(s_NewNode);
                                 s_NewNode   = null;
                             }
                         }
+                    }
+                    // The first library that makes the box wins.
+                    if (null != s_NewNode) {
+                        break;
                     }
                 }
             }
@@ -351,6 +357,11 @@ namespace NoScriptEd.Controls {
         private void OnCreateSubscriptFromSelection(object sender, EventArgs e) {
             NewSubscriptDlg dlg = new NewSubscriptDlg();
             if (DialogResult.OK == dlg.ShowDialog()) {
+                // A name already taken is refused before anything changes.
+                if (TargetDoc.Script.Subscripts.ContainsKey(dlg.FunctionName)) {
+                    MessageBox.Show("A subscript named " + dlg.FunctionName + " already exists", "NoScriptEd");
+                    return;
+                }
                 // The selection and its wires are read from the document: it takes the canvas first.
                 MainFrame.Instance.UpdateDocFromUI();
                 NSScript    s_NewSubscript  = new NSScript(TargetDoc.Script);
@@ -392,6 +403,7 @@ namespace NoScriptEd.Controls {
                 }
 
                 if (0 == s_CallMap.Count) {
+                    TargetDoc.Script.Functions.Remove(s_Controller);
                     return;
                 }
 
@@ -500,7 +512,7 @@ namespace NoScriptEd.Controls {
                 return;
             }
             NSFunctionCall s_Function   = m_GraphControl.SelectedNode.Tag as NSFunctionCall;
-            if ((null != s_Function) && (NSFunctionRuntimeBindingType.NoScript == s_Function.GetPrototype().RuntimeBindingType)) {
+            if ((null != s_Function) && (NSFunctionRuntimeBindingType.NoScript == s_Function.GetPrototype()?.RuntimeBindingType)) {
                 if (TargetDoc.Script.Subscripts.ContainsKey(s_Function.Name)) {
                     NSScript    s_Script    = TargetDoc.Script.Subscripts[s_Function.Name];
                     MainFrame.Instance.OpenDoc(s_Script);
