@@ -92,6 +92,9 @@ namespace Tools.Tests
 				Texture(l_Items[0], "Set Texture...", l_Pictures[0]);
 				Texture(l_Items[1], "Set Texture...", l_Pictures[1]);
 				Texture(l_Items[1], "Set Alt Texture...", l_Pictures[0]);
+				l_Items[1].m_Info.Text = "Tom's <menu> & \"more\"";
+				l_Items[1].m_Info.AltText = "alt";
+				l_Items[1].m_Info.StretchMode = StretchMode.Stretch;
 				AnswerFileDialog(l_Pictures[2], "Open");
 				Mouse(l_Pane, "OnMouseDown", MouseButtons.Left, 400, 400);
 				Mouse(l_Pane, "OnDoubleClick", MouseButtons.Left, 400, 400);
@@ -105,6 +108,7 @@ namespace Tools.Tests
 				AnswerFileDialog(l_Path, "Save");
 				Assert.True(Key(l_Frame, Keys.Control | Keys.S));
 				Assert.Equal(new[] { "bg.png", "red.png", "yellow.png" }, Directory.GetFiles(Path.Combine(l_Dir, "saved", "Assets")).Select(Path.GetFileName).OrderBy(n => n));
+				new System.Xml.XmlDocument().Load(l_Path);
 
 				Assert.True(Key(l_Frame, Keys.Control | Keys.N));
 				Assert.Empty(l_Pane.Controls.OfType<UIItem>());
@@ -116,6 +120,7 @@ namespace Tools.Tests
 				Assert.True(Key(l_Frame, Keys.Control | Keys.O));
 				l_Items = l_Pane.Controls.OfType<UIItem>().OrderBy(i => i.Left).ToArray();
 				Assert.Equal(new[] { Color.Red.ToArgb(), Color.Yellow.ToArgb() }, l_Items.Select(i => ShownAt(i, 40, 20).ToArgb()));
+				Assert.Equal(new object[] { "Tom's <menu> & \"more\"", "alt", StretchMode.Stretch }, new object[] { l_Items[1].m_Info.Text, l_Items[1].m_Info.AltText, l_Items[1].m_Info.StretchMode });
 				Assert.Equal(new Size(500, 400), l_Pane.Size);
 				Assert.Equal(Color.Blue.ToArgb(), l_Pane.BackColor.ToArgb());
 				Assert.Equal(Color.Green.ToArgb(), ShownAt(l_Pane, 250, 300).ToArgb());

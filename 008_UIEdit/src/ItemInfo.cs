@@ -5,6 +5,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Xml;
 using System.IO;
+using System.Security;
 
 namespace UIEdit
 {
@@ -193,6 +194,11 @@ namespace UIEdit
                 AltTexture = p_Node.GetAttribute("alttexture");
             }
 
+            if (p_Node.HasAttribute("stretchmode"))
+            {
+                StretchMode = (StretchMode)Enum.Parse(typeof(StretchMode), p_Node.GetAttribute("stretchmode"));
+            }
+
             if (p_Node.HasAttribute("forecolor"))
             {
                 ForeColor = TWHelper.ParseColor(p_Node.GetAttribute("forecolor"));
@@ -246,6 +252,11 @@ namespace UIEdit
             if (p_Node.HasAttribute("text"))
             {
                 Text = p_Node.GetAttribute("text");
+            }
+
+            if (p_Node.HasAttribute("alttext"))
+            {
+                AltText = p_Node.GetAttribute("alttext");
             }
 
             if (p_Node.HasAttribute("visible"))
@@ -306,20 +317,22 @@ namespace UIEdit
             {
                 retVal = "<item ";                
             }
-            // Values are inserted without escaping, so a quote or angle bracket in a name, text or
-            // tag yields XML that will not load back.
-            retVal += "name='" + Name + "' ";
-            retVal += "verb='" + Verb + "' ";
-            retVal += "classname='" + Class + "' ";
+            // Text values are escaped, so a quote, ampersand or angle bracket in a name, text or
+            // tag loads back as it was.
+            retVal += "name='" + SecurityElement.Escape(Name) + "' ";
+            retVal += "verb='" + SecurityElement.Escape(Verb) + "' ";
+            retVal += "classname='" + SecurityElement.Escape(Class) + "' ";
             retVal += "index='" + Index.ToString() + "' ";            
-            retVal += "texture='" + Texture + "' ";
-            retVal += "alttexture='" + AltTexture + "' ";
-            retVal += "tag0='" + Tag0 + "' ";
-            retVal += "tag1='" + Tag1 + "' ";
-            retVal += "tag2='" + Tag2 + "' ";
-            retVal += "tag3='" + Tag3 + "' ";
+            retVal += "texture='" + SecurityElement.Escape(Texture) + "' ";
+            retVal += "alttexture='" + SecurityElement.Escape(AltTexture) + "' ";
+            retVal += "stretchmode='" + StretchMode.ToString() + "' ";
+            retVal += "tag0='" + SecurityElement.Escape(Tag0) + "' ";
+            retVal += "tag1='" + SecurityElement.Escape(Tag1) + "' ";
+            retVal += "tag2='" + SecurityElement.Escape(Tag2) + "' ";
+            retVal += "tag3='" + SecurityElement.Escape(Tag3) + "' ";
             retVal += "position='" + X.ToString() + ", " + Y.ToString() + ", " + Width.ToString() + ", " + Height.ToString() + "' ";
-            retVal += "text='" + Text + "' ";
+            retVal += "text='" + SecurityElement.Escape(Text) + "' ";
+            retVal += "alttext='" + SecurityElement.Escape(AltText) + "' ";
             // Lowercase matches what LoadFromNode compares against.
             retVal += "visible='" + Visible.ToString().ToLower() + "' ";
             retVal += "forecolor='" + TWHelper.ColorToStr(ForeColor) + "' ";

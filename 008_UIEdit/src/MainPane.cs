@@ -127,6 +127,7 @@ namespace UIEdit
             {
                 res = new FileInfo(dlg.FileName);
             }
+            dlg.Dispose();
 
             return res;
         }
@@ -150,11 +151,15 @@ namespace UIEdit
 
             try
             {
-                // An unreadable image is ignored and the previous image stays.
+                // An unreadable image is reported and the previous image stays; a new one releases
+                // the previous.
+                Image previous = Image;
                 Image = new Bitmap(fi.FullName);
+                if (previous != null)
+                    previous.Dispose();
                 m_TextureName = fi.Name;
             }
-            catch (Exception) { }
+            catch (Exception ex) { MessageBox.Show("Cannot load " + fi.Name + ": " + ex.Message, "UIEdit"); }
         }
 
         private void MainPane_DoubleClick(object sender, EventArgs e)

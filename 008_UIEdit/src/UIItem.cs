@@ -80,11 +80,13 @@ namespace UIEdit
                     e.Graphics.DrawImage(m_Texture, Point.Empty);
                     // A translucent tint at alpha 150 keeps the texture visible under the
                     // selection colour.
-                    e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(150, m_SelectedColor)), main);
+                    using (SolidBrush tint = new SolidBrush(Color.FromArgb(150, m_SelectedColor)))
+                        e.Graphics.FillRectangle(tint, main);
                 }
                 else
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(m_SelectedColor), main);
+                    using (SolidBrush selected = new SolidBrush(m_SelectedColor))
+                        e.Graphics.FillRectangle(selected, main);
                 }
             }
             else
@@ -92,11 +94,12 @@ namespace UIEdit
                 // A fully transparent back colour is painted white.
                 if (m_Info.BackColor.A != 0)
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(m_Info.BackColor), main);
+                    using (SolidBrush back = new SolidBrush(m_Info.BackColor))
+                        e.Graphics.FillRectangle(back, main);
                 }
                 else
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(Color.White), main);
+                    e.Graphics.FillRectangle(Brushes.White, main);
                 }
 
                 if (m_Texture != null)
@@ -105,9 +108,9 @@ namespace UIEdit
                 }
             }
 
-            e.Graphics.DrawRectangle(new Pen(Color.Black), main);
+            e.Graphics.DrawRectangle(Pens.Black, main);
 
-            e.Graphics.DrawString(m_Info.Name, Font, new SolidBrush(Color.Black), 0, 0);
+            e.Graphics.DrawString(m_Info.Name, Font, Brushes.Black, 0, 0);
         }
 
         private void UIItem_Click(object sender, EventArgs e)
@@ -308,6 +311,7 @@ namespace UIEdit
             {
                 res = new FileInfo(dlg.FileName);
             }
+            dlg.Dispose();
 
             return res;
         }
@@ -341,8 +345,12 @@ namespace UIEdit
 
             try
             {
-                // If the load throws, neither m_Texture nor m_Info.Texture changes.
+                // If the load throws, neither m_Texture nor m_Info.Texture changes; the previous
+                // texture is released once the new one is loaded.
+                Image previous = m_Texture;
                 m_Texture = new Bitmap(fi.FullName);
+                if (previous != null)
+                    previous.Dispose();
 
                 // Only the file name is kept, not the folder.
                 m_Info.Texture = fi.Name;
@@ -357,7 +365,7 @@ namespace UIEdit
 
                 Refresh();
             }
-            catch (Exception) { }
+            catch (Exception ex) { MessageBox.Show("Cannot load " + fi.Name + ": " + ex.Message, "UIEdit"); }
         }
 
         protected override bool IsInputKey(Keys keyData)

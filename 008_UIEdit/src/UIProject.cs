@@ -87,12 +87,16 @@ namespace UIEdit
                 //
                 DirectoryInfo sourceAssets = new DirectoryInfo(m_AssetsPath);
 
+                // A layout that never had a picture has no assets to copy; a copy that fails
+                // fails the save and keeps the assets where they were.
                 try
                 {
-                    sourceAssets.CopyTo(fullPath + "\\Assets", true);
+                    if (sourceAssets.Exists)
+                        sourceAssets.CopyTo(fullPath + "\\Assets", true);
                 }
                 catch (Exception)
                 {
+                    return res = false;
                 }
 
                 m_AssetsPath = fullPath + "\\Assets";
