@@ -404,6 +404,8 @@ namespace HMEdit
 			{
 				gfx.DrawImage(bmp, new Rectangle(0,0, Width, Height));
 			}
+			// The picture's file is released once its pixels are drawn.
+			bmp.Dispose();
 
 			BitmapData bmpData = CurImage.LockBits(new Rectangle(0,0, Width, Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppRgb);
 			Marshal.Copy(bmpData.Scan0, m_Buffer, 0, Width * Height);
@@ -504,9 +506,11 @@ namespace HMEdit
 			
 			try
 			{
-				Bitmap b = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppRgb);
-				this.UpdateImage(b, buf);
-				b.Save(p_Path);
+				using(Bitmap b = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppRgb))
+				{
+					this.UpdateImage(b, buf);
+					b.Save(p_Path);
+				}
 				ret = true;
 			}
 			catch(Exception e)

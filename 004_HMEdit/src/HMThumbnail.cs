@@ -67,7 +67,10 @@ namespace HMEdit
 
 		private void HMThumbnail_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			e.Graphics.DrawRectangle(new Pen(RectColor), m_CurRect);
+			using(Pen pen = new Pen(RectColor))
+			{
+				e.Graphics.DrawRectangle(pen, m_CurRect);
+			}
 		}
 
 		private void HMThumbnail_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
