@@ -22,11 +22,17 @@ namespace AssetsBuilder
 			m_ProjectRoot.AddImport("$(MSBuildExtensionsPath)\\Microsoft\\XNA Game Studio\\v" + lVersion + "\\Microsoft.Xna.GameStudio.ContentPipeline.targets");
 
 			ProjectPropertyGroupElement lProperties = m_ProjectRoot.AddPropertyGroup();
-			lProperties.AddProperty("XnaPlatform", p_BuildTarget == BuildTarget.XBox ? "Xbox 360" : p_BuildTarget.ToString());
+			lProperties.AddProperty("XnaPlatform", XnaPlatform(p_BuildTarget));
 			lProperties.AddProperty("XnaFrameworkVersion", "v" + lVersion);
 			lProperties.AddProperty("OutputPath", Path.GetFullPath(p_OutputPath));
 
 			m_Items = m_ProjectRoot.AddItemGroup();
+		}
+
+		/// <summary> The content pipeline's name for a build target </summary>
+		public static string XnaPlatform(BuildTarget p_BuildTarget)
+		{
+			return p_BuildTarget == BuildTarget.XBox ? "Xbox 360" : p_BuildTarget.ToString();
 		}
 
 		/// <summary> Adds an asset; a null importer or processor leaves the pipeline's choice </summary>

@@ -115,7 +115,7 @@ namespace AssetsBuilder
 
                 lMSBuildProc.StartInfo.Arguments =
                     "\"" + m_Path.FullName + "\\xna40.sln\" /p:Configuration=Release \"/p:XnaPlatform="
-                    + (p_BuildTarget == BuildTarget.XBox ? "Xbox 360" : p_BuildTarget.ToString()) + "\"";
+                    + ContentBuilder.XnaPlatform(p_BuildTarget) + "\"";
                 lMSBuildProc.StartInfo.FileName = MSInfos.GetMSBuildPath("4.0"); ;
 
                 lMSBuildProc.Start();

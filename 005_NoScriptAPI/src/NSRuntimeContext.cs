@@ -394,13 +394,12 @@ namespace NoScriptAPI
 		/// <param name="p_Params"></param>
 		private void InitContextParams(List<NSVariable> p_Params)
 		{
-			// sVal is reset per variable, so a Prompt variable first stores an empty value, and
-			// is only replaced if the dialog returns OK.
-			string sVal="";
+			// sVal starts empty for each variable, so a Prompt variable first stores an empty
+			// value, and is only replaced if the dialog returns OK.
 			List<NSVariable> PromptParams = new List<NSVariable>();
 			foreach (NSVariable _Param in p_Params)
 			{
-				sVal = "";
+				string sVal="";
 
 				switch (_Param.InitType)
 				{
