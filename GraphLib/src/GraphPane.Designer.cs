@@ -1,61 +1,71 @@
-using System.Collections.Generic;
+using GraphLib.Controls;
+using System.ComponentModel;
 using System.Drawing;
-using System.Linq;
 
 namespace GraphLib
 {
     partial class GraphPane
     {
-        private enum GraphPaneState
-        {
-            Idle,
-            DraggingNodes,
-            CreatingConnection,
-            SelectingRect,
-        };
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private IContainer components = null;
+        private GraphPaneTooltip m_MainTooltip;
 
-        private GraphPaneState m_State;
-        private Graph m_Graph = new Graph();
-        private GraphPin m_FirstPin;
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
 
-        // Drag and drop.
-        private Point m_StartDragPosition = Point.Empty;
-
-        private List<GraphBaseElement> m_SelectedObjects = new List<GraphBaseElement>();
-        public List<GraphNode> SelectedNodes
-        {
-            get
-            {
-                return m_SelectedObjects.OfType<GraphNode>().ToList();
-            }
-        }
-        public GraphNode SelectedNode
-        {
-            get
-            {
-                return m_SelectedObjects.LastOrDefault() as GraphNode;
-            }
-        }
-          
-        public List<GraphNode> Nodes
-        {
-            get
-            {
-                return m_Graph.Nodes;
-            }
+            base.Dispose(disposing);
         }
 
-        public List<PinConnection> SelectedConnections
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
         {
-            get
-            {
-                return m_SelectedObjects.OfType<PinConnection>().ToList();
-            }
+            this.m_MainTooltip = new GraphLib.Controls.GraphPaneTooltip();
+            this.SuspendLayout();
+            // 
+            // m_MainTooltip
+            // 
+            this.m_MainTooltip.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this.m_MainTooltip.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.m_MainTooltip.Location = new System.Drawing.Point(142, 322);
+            this.m_MainTooltip.Name = "m_MainTooltip";
+            this.m_MainTooltip.Size = new System.Drawing.Size(142, 41);
+            this.m_MainTooltip.TabIndex = 0;
+            // 
+            // GraphPane
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.BackColor = System.Drawing.Color.Transparent;
+            this.Controls.Add(this.m_MainTooltip);
+            this.DoubleBuffered = true;
+            this.Name = "GraphPane";
+            this.Size = new System.Drawing.Size(387, 392);
+            this.Load += new System.EventHandler(this.OnLoad);
+            this.Click += new System.EventHandler(this.OnClick);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.OnPaint);
+            this.DoubleClick += new System.EventHandler(this.OnDoubleClick);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnMouseDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnMouseMove);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnMouseUp);
+            this.ResumeLayout(false);
+
         }
 
-        private Point m_CurrentPos = Point.Empty;
-        private Rectangle m_SelectionRect = Rectangle.Empty;
-
-        internal GraphGraphicProperties m_GfxProperties = new GraphGraphicProperties();
+        #endregion
     }
 }
