@@ -114,7 +114,7 @@ namespace HMEdit
 					// before the clamp.
 					for(int i=1; i<128; i+=16)
 					{
-						v += this.SmoothNoise2D((double)x/(double)i, (double)y/(double)i+cy)/(double)power;
+						v += this.SmoothNoise2D((double)x/i, (double)y/i+cy)/power;
 						power-=4;
 					}
 					v+=0.5;
@@ -142,7 +142,7 @@ namespace HMEdit
 		/// </summary>
 		private double Cosine_Interpolate(double a, double b, double x)
 		{
-			double ft = x * 3.1415927f;
+			double ft = x * Math.PI;
 			double f = (1 - Math.Cos(ft)) * 0.5;
 			return a*(1-f) + b*f;
 		}
@@ -174,8 +174,7 @@ namespace HMEdit
 		{
 			int n = x + y * 57;
 			n = (n<<13)^n;
-			double nn = 1-((n * (n * n * 15731 + 789221) + 1376312589) & 0x7fffffff) / 1073741824.0;
-			return nn;
+			return 1-((n * (n * n * 15731 + 789221) + 1376312589) & 0x7fffffff) / 1073741824.0;
 		}
 		
 		public void SetWaterLevel(int p_Level)
@@ -203,23 +202,23 @@ namespace HMEdit
 			{
 				if(i<m_WaterLevel)
 				{
-					m_Palette[i] = this.CalcColor(this.DeepWater, this.SurfaceWater, (float)i / (float)this.m_WaterLevel);
+					m_Palette[i] = this.CalcColor(this.DeepWater, this.SurfaceWater, (float)i / this.m_WaterLevel);
 				}
 				else if(i<64)
 				{
-					m_Palette[i] = this.CalcColor(this.VeryLowAlt, this.LowAlt, (float)i /64f);
+					m_Palette[i] = this.CalcColor(this.VeryLowAlt, this.LowAlt, i /64f);
 				}
 				else if(i<128)
 				{
-					m_Palette[i] = this.CalcColor(this.LowAlt, this.MedAlt, (float)(i-64) / 64f);
+					m_Palette[i] = this.CalcColor(this.LowAlt, this.MedAlt, (i-64) / 64f);
 				}
 				else if(i<192)
 				{
-					m_Palette[i] = this.CalcColor(this.MedAlt, this.HighAlt, (float)(i-128) / 64f);
+					m_Palette[i] = this.CalcColor(this.MedAlt, this.HighAlt, (i-128) / 64f);
 				}
 				else
 				{
-					m_Palette[i] = this.CalcColor(this.HighAlt, this.VeryHighAlt, (float)(i-192) / 64f);
+					m_Palette[i] = this.CalcColor(this.HighAlt, this.VeryHighAlt, (i-192) / 64f);
 				}
 			}
 		}
@@ -236,10 +235,10 @@ namespace HMEdit
 			green *= 1-p_Val;
 			blue *= 1-p_Val;
 
-			alpha += p_Val * (float)p_Max.A;
-			red += p_Val * (float)p_Max.R;
-			green += p_Val * (float)p_Max.G;
-			blue += p_Val * (float)p_Max.B;
+			alpha += p_Val * p_Max.A;
+			red += p_Val * p_Max.R;
+			green += p_Val * p_Max.G;
+			blue += p_Val * p_Max.B;
 
 			return Color.FromArgb((int)alpha, (int)red, (int)green, (int)blue).ToArgb();
 		}
@@ -297,31 +296,31 @@ namespace HMEdit
 							else
 							{
 								strength_f /= p_Pen.Size;
-								strength_f *= (double)p_Pen.Attenuation;
+								strength_f *= p_Pen.Attenuation;
 								strength_f /= 10.0;
 								strength_f = (1 - strength_f);
 								
-								int temp = (int)(strength_f * p_Pen.Strength);
+								int delta = (int)(strength_f * p_Pen.Strength);
 								int prev = m_HMBuffer[pos] & 0xff;
 
 								switch(p_Pen.Mode)
 								{
 									case PencilMode.Raise:
 									{
-										prev = prev += temp;
+										prev += delta;
 										break;
 									}
 									case PencilMode.Lower:
 									{
-										prev = prev -= temp;
+										prev -= delta;
 										break;
 									}
 									case PencilMode.Noise:
 									{
-										// temp must be non-negative, since Random.Next throws when
+										// delta must be non-negative, since Random.Next throws when
 										// the lower bound exceeds the upper one. The upper bound
 										// is exclusive, so strength 5 adds -5..4.
-										prev += this.m_Rand.Next(-temp, temp);
+										prev += this.m_Rand.Next(-delta, delta);
 										break;
 									}
 									case PencilMode.Smooth:
@@ -417,9 +416,9 @@ namespace HMEdit
 				for(int i=0; i<Width; ++i)
 				{
 					pos = Width * j + i;
-					int r = (int)(m_Buffer[pos] & 0xff);
-					int g = (int)((m_Buffer[pos] & 0xff00) >> 8);
-					int b = (int)((m_Buffer[pos] & 0xff0000) >> 16);
+					int r = m_Buffer[pos] & 0xff;
+					int g = (m_Buffer[pos] & 0xff00) >> 8;
+					int b = (m_Buffer[pos] & 0xff0000) >> 16;
 					int val = (r+g+b)/3;
 					m_HMBuffer[pos] = val | (val << 8) | (val << 16);
 					m_Buffer[pos] = m_Palette[val];

@@ -8,7 +8,7 @@ namespace HMEdit
 		private System.Windows.Forms.ToolTip toolTip1;
 		private System.ComponentModel.IContainer components;
 		private Rectangle m_CurRect = Rectangle.Empty;
-		private Color RectColor = Color.FromArgb(0, 0xff, 0);
+		private Color RectColor = Color.Lime;
 		public HMThumbnail()
 		{
 			InitializeComponent();
