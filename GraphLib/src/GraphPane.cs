@@ -119,8 +119,6 @@ namespace GraphLib
         }
         private void AdjustSize(int p_X,int p_Y)
         {
-            bool bAdjustLoc = false;
-
             if (p_X >= Width)
                 Width = p_X + 5;
 
@@ -133,14 +131,12 @@ namespace GraphLib
             {
                 Width -= (p_X - 5);
                 Left = p_X;
-                bAdjustLoc = true;
             }
 
             if (p_Y < 0)
             {
                 Height -= (p_Y - 5);
                 Top = p_Y;
-                bAdjustLoc = true;
             }
         }
 
@@ -160,9 +156,9 @@ namespace GraphLib
                     GraphEventArgs G = new GraphEventArgs();
                     G.Items.Add(GE);
 
-                    if ((GE as GraphNode)!=null)
+                    if (GE is GraphNode)
                         ParentGraphControl.InvokeNodeClick(G);
-                    else if ((GE as PinConnection) != null)
+                    else if (GE is PinConnection)
                         ParentGraphControl.InvokeConnectionClick(G);
                 }
             }

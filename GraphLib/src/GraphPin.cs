@@ -68,8 +68,6 @@ namespace GraphLib
 
             Rectangle lv_Offset = new Rectangle(m_ParentNode.Left + this.Left, m_ParentNode.Top + this.Top, this.Width, this.Height);
 
-            Pen lv_Pen = new Pen(Color.Black);            
-
             p_Gfx.FillEllipse(Brushes.Black, lv_Offset.Left, lv_Offset.Top, lv_Offset.Width, lv_Offset.Height);
             // The white fill is inset 2 pixels on each side, which leaves a 2-pixel black ring: an
             // 11-pixel pin has a 7-pixel core.

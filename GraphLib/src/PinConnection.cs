@@ -115,35 +115,35 @@ namespace GraphLib
             {
                 // The bend sits at the midpoint, using a shift for integer halving: start Y 10 and
                 // end Y 50 give a bend at Y 30.
-                Point lv_p_2 = new Point(l_StartPoint.X, (l_StartPoint.Y + l_EndPoint.Y) >> 1);
-                m_ControlPoints.Add(lv_p_2);
+                Point lv_Bend = new Point(l_StartPoint.X, (l_StartPoint.Y + l_EndPoint.Y) >> 1);
+                m_ControlPoints.Add(lv_Bend);
                 // Point is a struct, so changing X after Add leaves the stored copy untouched and
                 // the same variable can be reused for the second bend.
-                lv_p_2.X = l_EndPoint.X;
-                m_ControlPoints.Add(lv_p_2);
+                lv_Bend.X = l_EndPoint.X;
+                m_ControlPoints.Add(lv_Bend);
             }
             else if (m_StartPin.Orientation == GraphPinOrientation.Top && m_EndPin.Orientation == GraphPinOrientation.Bottom && l_StartPoint.Y > l_EndPoint.Y)
             {
-                Point lv_p_2 = new Point(l_StartPoint.X, (l_StartPoint.Y + l_EndPoint.Y) >> 1);
-                m_ControlPoints.Add(lv_p_2);
-                lv_p_2.X = l_EndPoint.X;
-                m_ControlPoints.Add(lv_p_2);
+                Point lv_Bend = new Point(l_StartPoint.X, (l_StartPoint.Y + l_EndPoint.Y) >> 1);
+                m_ControlPoints.Add(lv_Bend);
+                lv_Bend.X = l_EndPoint.X;
+                m_ControlPoints.Add(lv_Bend);
             }
 
             else if (m_StartPin.Orientation == GraphPinOrientation.Right && m_EndPin.Orientation == GraphPinOrientation.Left && l_StartPoint.X < l_EndPoint.X)
             {
                 // Horizontal version: start X 20 and end X 100 give a vertical run at X 60.
-                Point lv_p_2 = new Point((l_StartPoint.X + l_EndPoint.X) >> 1, l_StartPoint.Y);                
-                m_ControlPoints.Add(lv_p_2);
-                lv_p_2.Y = l_EndPoint.Y;
-                m_ControlPoints.Add(lv_p_2);                
+                Point lv_Bend = new Point((l_StartPoint.X + l_EndPoint.X) >> 1, l_StartPoint.Y);                
+                m_ControlPoints.Add(lv_Bend);
+                lv_Bend.Y = l_EndPoint.Y;
+                m_ControlPoints.Add(lv_Bend);                
             }
             else if (m_StartPin.Orientation == GraphPinOrientation.Left && m_EndPin.Orientation == GraphPinOrientation.Right && l_StartPoint.X > l_EndPoint.X)
             {
-                Point lv_p_2 = new Point((l_StartPoint.X + l_EndPoint.X) >> 1, l_StartPoint.Y);
-                m_ControlPoints.Add(lv_p_2);
-                lv_p_2.Y = l_EndPoint.Y;
-                m_ControlPoints.Add(lv_p_2);
+                Point lv_Bend = new Point((l_StartPoint.X + l_EndPoint.X) >> 1, l_StartPoint.Y);
+                m_ControlPoints.Add(lv_Bend);
+                lv_Bend.Y = l_EndPoint.Y;
+                m_ControlPoints.Add(lv_Bend);
             }
            
 
