@@ -61,8 +61,7 @@ namespace NoScriptAPI
 			{
 				// Duration is stop minus start; before StopExecution runs, both hold the
 				// construction time, so it reads as zero or near zero.
-				TimeSpan _duration = m_StopTime.Subtract(m_StartTime);
-				return _duration;
+				return m_StopTime.Subtract(m_StartTime);
 			}
 		}
 
@@ -127,8 +126,7 @@ namespace NoScriptAPI
 		public void StopExecution()
 		{
 			m_StopTime = DateTime.Now;
-			TimeSpan _duration = m_StopTime.Subtract(m_StartTime);
-			m_Journal.Duration = _duration.TotalSeconds;
+			m_Journal.Duration = m_StopTime.Subtract(m_StartTime).TotalSeconds;
 		}
 		public void StartExecution()
 		{

@@ -162,8 +162,8 @@ namespace NoScriptAPI
 			if (!bRes)
 			{
 				// Try for additionnals libraries in current NoScript dll path
-				string CurrentoNScriptPath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(NSScript)).CodeBase).LocalPath);
-				bRes = lib.LoadFromFile(System.IO.Path.Combine(CurrentoNScriptPath, p_LibName) + ".nslib");
+				string CurrentNoScriptPath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(NSScript)).CodeBase).LocalPath);
+				bRes = lib.LoadFromFile(System.IO.Path.Combine(CurrentNoScriptPath, p_LibName) + ".nslib");
 			}
 
 			if (bRes)
