@@ -33,13 +33,9 @@ namespace UIEdit
 
             if (p_Col[0] == '#')
             {
-                string fixedCol = p_Col;
+                string fixedCol = p_Col.TrimStart('#');
 
-                fixedCol = fixedCol.TrimStart('#');
-
-                int val = 0;
-
-                val = ParseHex(fixedCol);
+                int val = ParseHex(fixedCol);
 
                 // Six or fewer digits get full alpha. There is no short-form expansion: "#FFF"
                 // becomes A=255, R=0, G=0x0F, B=0xFF.
@@ -80,9 +76,7 @@ namespace UIEdit
         public static string ColorToStr(Color p_Col)
         {
             // Always eight digits with alpha first, so ParseColor reads the result back unchanged.
-            string res = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", p_Col.A, p_Col.R, p_Col.G, p_Col.B);
-
-            return res;
+            return String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", p_Col.A, p_Col.R, p_Col.G, p_Col.B);
         }
     }
 }

@@ -33,8 +33,8 @@ namespace UIEdit
 
         private IContainer components;
         private ContextMenuStrip UIItemPopup;
-        private ToolStripMenuItem BringToFront;
-        private ToolStripMenuItem SendToBack;
+        private ToolStripMenuItem BringToFrontItem;
+        private ToolStripMenuItem SendToBackItem;
         private ToolStripMenuItem SetTextureItem;
         private ToolStripMenuItem SetAltTextureItem;
 
@@ -138,15 +138,15 @@ namespace UIEdit
                 }
                 else
                 {
-                    int right = 32;
+                    int fixedEdge;
 
                     if (m_DragLeft == true)
                     {
                         // The right edge stays fixed, e.g. Left 10, Width 50, drag -5 gives Left
                         // 5, Width 55.
-                        right = Right;
+                        fixedEdge = Right;
                         Left += mouseOffset.X;
-                        Width = right - Left;
+                        Width = fixedEdge - Left;
                     }
                     else
                         if (m_DragRight == true)
@@ -158,9 +158,9 @@ namespace UIEdit
 
                     if (m_DragTop == true)
                     {
-                        right = Bottom;
+                        fixedEdge = Bottom;
                         Top += mouseOffset.Y;
-                        Height = right - Top;
+                        Height = fixedEdge - Top;
                     }
                     else
                         if (m_DragBottom == true)
@@ -253,12 +253,12 @@ namespace UIEdit
             m_Info.SetOwner(this);
         }
 
-        internal bool Intersect(Rectangle m_Selection)
+        internal bool Intersect(Rectangle p_Selection)
         {
             Rectangle uiitem = new Rectangle(Left, Top, Width, Height);
 
             // IntersectsWith needs real overlap; rectangles that only touch do not count.
-            return uiitem.IntersectsWith(m_Selection);
+            return uiitem.IntersectsWith(p_Selection);
         }
 
         internal void FromUI()
@@ -431,8 +431,8 @@ namespace UIEdit
         {
             components = new Container();
             UIItemPopup = new ContextMenuStrip(components);
-            BringToFront = new ToolStripMenuItem();
-            SendToBack = new ToolStripMenuItem();
+            BringToFrontItem = new ToolStripMenuItem();
+            SendToBackItem = new ToolStripMenuItem();
             SetTextureItem = new ToolStripMenuItem();
             SetAltTextureItem = new ToolStripMenuItem();
             UIItemPopup.SuspendLayout();
@@ -441,26 +441,26 @@ namespace UIEdit
             // UIItemPopup
             // 
             UIItemPopup.Items.AddRange(new ToolStripItem[] {
-                BringToFront,
-                SendToBack,
+                BringToFrontItem,
+                SendToBackItem,
                 SetTextureItem,
                 SetAltTextureItem});
             UIItemPopup.Name = "UIItemPopup";
             UIItemPopup.Size = new Size(160, 92);
             // 
-            // BringToFront
+            // BringToFrontItem
             // 
-            BringToFront.Name = "BringToFront";
-            BringToFront.Size = new Size(168, 22);
-            BringToFront.Text = "Bring to front";
-            BringToFront.Click += new EventHandler(BringToFront_Click);
+            BringToFrontItem.Name = "BringToFrontItem";
+            BringToFrontItem.Size = new Size(168, 22);
+            BringToFrontItem.Text = "Bring to front";
+            BringToFrontItem.Click += new EventHandler(BringToFront_Click);
             // 
-            // SendToBack
+            // SendToBackItem
             // 
-            SendToBack.Name = "SendToBack";
-            SendToBack.Size = new Size(168, 22);
-            SendToBack.Text = "Send to back";
-            SendToBack.Click += new EventHandler(SendToBack_Click);
+            SendToBackItem.Name = "SendToBackItem";
+            SendToBackItem.Size = new Size(168, 22);
+            SendToBackItem.Text = "Send to back";
+            SendToBackItem.Click += new EventHandler(SendToBack_Click);
             // 
             // SetTextureItem
             // 

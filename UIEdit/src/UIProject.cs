@@ -142,9 +142,7 @@ namespace UIEdit
 
         public int GetTotalItemsCount()
         {
-            int res = 0;
-
-            return res;
+            return 0;
         }
     }
 }
