@@ -116,7 +116,7 @@ namespace AssetsBuilder
                 lMSBuildProc.StartInfo.Arguments =
                     "\"" + m_Path.FullName + "\\xna40.sln\" /p:Configuration=Release \"/p:XnaPlatform="
                     + ContentBuilder.XnaPlatform(p_BuildTarget) + "\"";
-                lMSBuildProc.StartInfo.FileName = MSInfos.GetMSBuildPath("4.0"); ;
+                lMSBuildProc.StartInfo.FileName = MSInfos.GetMSBuildPath("4.0");
 
                 lMSBuildProc.Start();
                 // Success needs both a zero MSBuild exit code and bin\XNA40Content.
