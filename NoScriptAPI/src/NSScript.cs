@@ -219,8 +219,7 @@ namespace NoScriptAPI
 
 			try
 			{
-				XmlNode _node;
-				_node = p_Node.SelectSingleNode("comment");
+				XmlNode _node = p_Node.SelectSingleNode("comment");
 				if (_node != null)
 				{
 					Comment = _node.InnerText;

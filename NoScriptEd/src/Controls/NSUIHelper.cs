@@ -155,10 +155,9 @@ namespace NoScriptEd.Controls
             NSScript lScript = new NSScript(p_ParentScript);
             lScript.AddReference("default", Application.StartupPath);
 
-            NSFunctionCall lBegin = null;
             // A null result means that function is unknown to the script, and the step is simply
             // left out.
-            lBegin = lScript.CreateFunctionCall("BEGIN_PROGRAM");
+            NSFunctionCall lBegin = lScript.CreateFunctionCall("BEGIN_PROGRAM");
             if (lBegin != null)
             {
                 lBegin.UIInfos.Y = 20;
@@ -166,8 +165,7 @@ namespace NoScriptEd.Controls
                 lScript.Functions.Add(lBegin);
             }
 
-            NSFunctionCall lEnd = null;
-            lEnd = lScript.CreateFunctionCall("END_PROGRAM");
+            NSFunctionCall lEnd = lScript.CreateFunctionCall("END_PROGRAM");
             if (lEnd != null)
             {
                 lEnd.UIInfos.Y = 600;

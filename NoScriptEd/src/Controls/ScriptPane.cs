@@ -187,7 +187,7 @@ namespace NoScriptEd.Controls {
                                 GraphPin s_ConnectedPin = s_Pin.GetConnectedPin();
                                 if (null != s_ConnectedPin) {
                                     NSFunctionCodeFlow s_ConnectedFlow = s_ConnectedPin.Tag as NSFunctionCodeFlow;
-                                    GraphNode s_ConnectedBox    = s_ConnectedPin.ParentNode as GraphNode;
+                                    GraphNode s_ConnectedBox    = s_ConnectedPin.ParentNode;
                                     if ((null != s_ConnectedBox) && (null != s_ConnectedFlow)) {
                                         NSFunctionCall s_ConnectedCall  = s_ConnectedBox.Tag as NSFunctionCall;
                                         
@@ -371,8 +371,7 @@ namespace NoScriptEd.Controls {
                 NSFunctionCall  s_Controller = TargetDoc.Script.CreateFunctionCall(s_NewSubscript.GetFunctionDef());
                 TargetDoc.Script.Functions.Add(s_Controller);
 
-                Rectangle s_Rect;
-                s_Rect  = new Rectangle();
+                Rectangle s_Rect  = new Rectangle();
                 Dictionary<string, NSFunctionCall>  s_CallMap   = new Dictionary<string,NSFunctionCall>();
                 foreach (GraphNode s_Node in m_GraphControl.SelectedNodes) {
                     NSFunctionCall s_Function   = s_Node.Tag as NSFunctionCall;
