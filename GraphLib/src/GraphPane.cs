@@ -88,34 +88,34 @@ namespace GraphLib
 
         private void UpdateSize()
         {
-            int Right = 0;
-            int Bottom = 0;
+            int MaxRight = 0;
+            int MaxBottom = 0;
 
             foreach (GraphNode G in m_Graph.Nodes)
             {
-                if (G.Right > Right)
-                    Right = G.Right;
+                if (G.Right > MaxRight)
+                    MaxRight = G.Right;
 
-                if (G.Bottom > Bottom)
-                    Bottom = G.Bottom;
+                if (G.Bottom > MaxBottom)
+                    MaxBottom = G.Bottom;
             }
 
             // If the farthest node plus 15 fits inside the parent, the pane is sized to the parent
             // minus 15; otherwise it extends 5 past that node. With a parent 400 wide and nodes
             // reaching 300, Width is 385; with nodes reaching 390, Width is 395. Parent is read
             // without a null check, so the pane must already have a parent.
-            if(Right + 15 < Parent.Width)
-                Right = Parent.Width - 15;
+            if(MaxRight + 15 < Parent.Width)
+                MaxRight = Parent.Width - 15;
             else
-                Right += 5;
+                MaxRight += 5;
 
-            if (Bottom + 15 < Parent.Height)
-                Bottom = Parent.Height - 15;
+            if (MaxBottom + 15 < Parent.Height)
+                MaxBottom = Parent.Height - 15;
             else
-                Bottom += 5;
+                MaxBottom += 5;
 
-            Width = Right;
-            Height = Bottom;
+            Width = MaxRight;
+            Height = MaxBottom;
         }
         private void AdjustSize(int p_X,int p_Y)
         {

@@ -36,10 +36,10 @@ namespace GraphLib.Controls
 
         private void UpdateSize()
         {
-            var Size = TextRenderer.MeasureText(m_CurValue,m_TextCtl.Font);
+            var TextSize = TextRenderer.MeasureText(m_CurValue,m_TextCtl.Font);
             // Leaves 10 px of padding around the measured text.
-            Width = Size.Width + 10;
-            Height = Size.Height + 10;
+            Width = TextSize.Width + 10;
+            Height = TextSize.Height + 10;
         }
 
         private void UpdatePosition()
