@@ -20,7 +20,7 @@ namespace WorldPlayer {
         /// <summary>
         /// Frames left before arrow keys are read again; zero means input is accepted.
         /// </summary>
-        private int m_LastAction;
+        private int m_ActionDelay;
 
         private readonly TeapotWare.Xna.TWWorld m_World = new TeapotWare.Xna.TWWorld();
         private readonly TWUIPage m_Page = new TWUIPage("main");
@@ -115,7 +115,7 @@ namespace WorldPlayer {
                 m_World.Update(gameTime);
             } else {
                 // Let user switch between states in m_LayoutDescr
-                if (m_LastAction == 0) {
+                if (m_ActionDelay == 0) {
                     KeyboardState ks = Keyboard.GetState();
 
                     // Comparing against LastState and FirstState keeps NextState and PrevState
@@ -125,14 +125,14 @@ namespace WorldPlayer {
                         m_Page.MorphTo(m_CurState.MainFrame, m_TransitionSpeed);
                         // Blocking input for as many updates as the morph lasts means a held key
                         // steps one state per transition, not one per frame.
-                        m_LastAction = m_TransitionSpeed;
+                        m_ActionDelay = m_TransitionSpeed;
                     } else if (ks.IsKeyDown(Keys.Left) && m_CurState != m_LayoutDescr.FirstState) {
                         m_CurState = m_CurState.PrevState;
                         m_Page.MorphTo(m_CurState.MainFrame, m_TransitionSpeed);
-                        m_LastAction = m_TransitionSpeed;
+                        m_ActionDelay = m_TransitionSpeed;
                     }
                 } else
-                    m_LastAction--;
+                    m_ActionDelay--;
             }
             base.Update(gameTime);
         }
